@@ -52,8 +52,7 @@ namespace BelneVel.Measurement
     }
 
     /// <summary>
-    /// Explicit codes with a gap at 31; a new entry needs a free number that keeps the existing
-    /// ones unchanged.
+    /// Explicit codes; a new entry needs a free number that keeps the existing ones unchanged.
     /// </summary>
     public enum Messages
     {
@@ -88,6 +87,7 @@ namespace BelneVel.Measurement
         ErrorFixedToolDefaultsNull = 28,
         ErrorCannotUpdateMachineData = 29,
         ErrorUpdatePoints = 30,
+        TextMiscError = 31,
         ErrorFailedUpdateDatFile = 32,
         ErrorPointUpdateCanceled = 33,
         ErrorPointUpdateAborted = 34,

@@ -610,7 +610,7 @@ namespace BelneVel.Measurement
                 // argument. The test goes on after a miss, so one run lists every gap, not just
                 // the first. The report is an info message, not an exception, so a missing text
                 // never stops the caller.
-                MessageHelper.SendInfo(Messages.ErrorKeyNotFound, new string[] { strKey });
+                MessageHelper.SendInfo(Messages.ErrorStringNotFound, new string[] { strKey });
             }
         }
         #endregion

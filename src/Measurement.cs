@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using BelneVel.PlugIn;
-using BelneVel.CalcMeasurement;
 using BelneVel.KRCModel;
 using BelneVel.KRCModel.KeyBar;
 using BelneVel.KRCModel.Commands;
@@ -243,6 +242,7 @@ namespace BelneVel.Measurement
 													 new CommandItem((short)Measurement.Sk.Continue, new CommandItem.CommandDelegate (OnSkContinue) ),
 													 new CommandItem((short)Measurement.Sk.Back, new CommandItem.CommandDelegate (OnSkBack) ),
 													 new CommandItem((short)Measurement.Sk.Save, new CommandItem.CommandDelegate (OnSkSave) ),
+													 new CommandItem((short)Measurement.Sk.OK, new CommandItem.CommandDelegate (OnSkSave) ),
 													 new CommandItem((short)Measurement.Sk.MeasurePoint, new CommandItem.CommandDelegate (OnSkMeasure) ),													 
 													 new CommandItem((short)Measurement.Sk.MoveToPoint, new CommandItem.CommandDelegate (OnSkMoveToPoint) ),
 													 new CommandItem((short)Measurement.Sk.MeasPoints, new CommandItem.CommandDelegate (OnSkMeasPoints) ),
@@ -882,9 +882,9 @@ namespace BelneVel.Measurement
 		public bool IsExpertMode()
 		{
 			if(krcModel.UserMode==KRCModelUserMode.EXPERT)
-				return false;
-			else
 				return true;
+			else
+				return false;
 		}
 
 		private void InitializeComponent()
@@ -962,7 +962,7 @@ namespace BelneVel.Measurement
 		{
 			bIsSkBackEnabled = bEnable;
 			if (krcModel!=null)
-				krcModel.Commands.EnableButton(this, new EnableButtonEventArgs("BACK_MEASURE\t", bEnable));
+				krcModel.Commands.EnableButton(this, new EnableButtonEventArgs("BACK_MEASURE", bEnable));
 		}
 
 		public bool IsSkBackEnabled()
@@ -973,7 +973,7 @@ namespace BelneVel.Measurement
 		public void EnableSkSave(bool bEnable)
 		{
 			if (krcModel!=null)
-				krcModel.Commands.EnableButton(this, new EnableButtonEventArgs("SAVE_MEASURE\t", bEnable));
+				krcModel.Commands.EnableButton(this, new EnableButtonEventArgs("SAVE_MEASURE", bEnable));
 		}
 		#endregion
 		#region ParameterKeyBar 
@@ -1034,7 +1034,7 @@ namespace BelneVel.Measurement
 			}
 			catch(Exception e)
 			{
-				MessageHelper.SendInfo(Messages.INF_CANNOT_OPEN_TOL, new string[] {e.Message});
+				MessageHelper.SendInfo(Messages.ErrorReadingTolerances, new string[] {e.Message});
 				return new ToleranceData();
 			}
 		}
@@ -1052,7 +1052,7 @@ namespace BelneVel.Measurement
 			}
 			catch(Exception e)
 			{
-				MessageHelper.SendInfo(Messages.INF_CANNOT_SAVE_TOL, new string[] {e.Message.ToString()});
+				MessageHelper.SendInfo(Messages.ErrorWritingTolerances, new string[] {e.Message.ToString()});
 				return false;
 			}
 		}
@@ -1070,7 +1070,7 @@ namespace BelneVel.Measurement
 			}
 			catch(Exception e)
 			{
-				MessageHelper.SendInfo(Messages.INF_CANNOT_OPEN_MP, new string[] {e.Message});
+				MessageHelper.SendInfo(Messages.ErrorReadingPoints, new string[] {e.Message});
 				return new MeasurementPointData.MeasurementPoints();
 			}
 		}

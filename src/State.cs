@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
-using LANDALIA.KRLTools;
 using BelneVel;
-using BelneVel.Geometry;
 using BelneVel.Measurement.Pages;
 using BelneVel.Measurement.StatesCommon;
 using BelneVel.Measurement.StatesCommon.Errors;
-using BelneVel.Measurement.StatesInitPoints;
 using BelneVel.Measurement.IStates;
 
 namespace BelneVel.Measurement

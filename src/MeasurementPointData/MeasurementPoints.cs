@@ -3,7 +3,6 @@ using System.Resources;
 using System.Xml.Serialization;
 
 using BelneVel.KRCModel.Robot;
-using BelneVel.KRCModel.Res;
 
 namespace BelneVel.Measurement.MeasurementPointData
 {

@@ -945,7 +945,7 @@ namespace BelneVel.Measurement.Pages
 			}
 			else
 			{
-				MessageHelper.SendInfo(Messages.MsgOnlyDigit, "MsgOnlyDigit");
+				MessageHelper.SendInfo(Messages.ErrorOnlyDigits, "MsgOnlyDigit");
 			}
 		}
 		#endregion		//data correctness functions
@@ -1294,7 +1294,7 @@ namespace BelneVel.Measurement.Pages
 			catch(Exception)
 			{
 				// show error
-				MessageHelper.SendInfo(Messages.MsgOnlyDigit, "MsgOnlyDigit");
+				MessageHelper.SendInfo(Messages.ErrorOnlyDigits, "MsgOnlyDigit");
 
 				// focus wrong control - it is actually always not null due the assignments
 				currentControl.Focus();

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BelneVel.Measurement.MeasurementPointData;
 using BelneVel.Measurement.UserControls;
-using BelneVel.LANDALIAUtilities;
 
 namespace BelneVel.Measurement.Pages
 {

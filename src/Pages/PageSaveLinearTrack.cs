@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using BelneVel.Measurement.MeasurementPointData;
 using BelneVel.Measurement.UserControls;
-using BelneVel.LANDALIAUtilities;
 
 namespace BelneVel.Measurement.Pages
 {

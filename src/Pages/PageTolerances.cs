@@ -3,9 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using PlugInBase;
-using PlugInBase.Data;
-using PlugInBase.Customization;
 using BelneVel.Measurement.UserControls;
 using System.Globalization;
 using BelneVel.Measurement.Pages;
@@ -505,7 +502,7 @@ namespace BelneVel.Measurement.Pages
 			}
 			catch (Exception)
 			{
-                MessageHelper.SendInfo(Messages.ONLY_DIGIT, new string[] { "MsgOnlyDigit"});
+                MessageHelper.SendInfo(Messages.ErrorOnlyDigits, new string[] { "MsgOnlyDigit"});
 				curr_txt.Focus();
 				curr_txt.SelectAll();
 				return false;
@@ -515,25 +512,25 @@ namespace BelneVel.Measurement.Pages
 			{
 				if ((this.ToolMinDist < 0) || (this.ToolMinDist > 200))
 				{
-                    MessageHelper.SendInfo(Messages.TOOL_MIN_DIST_OUT_OF_RANGE, new string[] { ""});
+                    MessageHelper.SendInfo(Messages.ErrorRangeMinToolDist, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtToolMinDist;
 				}
 				if ((this.BaseMinDist < 0) || (this.BaseMinDist > 200))
 				{
-                    MessageHelper.SendInfo(Messages.BASE_MIN_DIST_OUT_OF_RANGE, new string[] { ""});
+                    MessageHelper.SendInfo(Messages.ErrorRangeMinBaseDist, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtBaseMinDist;
 				}
 				if ((this.BaseMinAngle < 0) || (this.BaseMinAngle > 360))
 				{
-                    MessageHelper.SendInfo(Messages.BASE_MIN_ANGLE_OUT_OF_RANGE, new string[] { ""});
+                    MessageHelper.SendInfo(Messages.ErrorRangeMinBaseAngle, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtBaseMinAngle;
 				}
 				if ((this.MaxError < 0) || (this.MaxError > 200))
 				{
-                    MessageHelper.SendInfo(Messages.MAX_ERROR_OUT_OF_RANGE, new string[] { ""});
+                    MessageHelper.SendInfo(Messages.ErrorRangeMaxToolErr, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtMaxError;
 				}

@@ -5,8 +5,6 @@ namespace BelneVel.Measurement.Pages
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using BelneVel.UserInterface;
-	using BelneVel.Localization;
 
 	public class PageToolDefinition : System.Windows.Forms.UserControl
 	{

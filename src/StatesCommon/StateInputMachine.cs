@@ -75,7 +75,7 @@ namespace BelneVel.Measurement.StatesCommon
                     // The index comes from the frame data of the known base, e.g. base 3 reads
                     // MACHINE_FRAME_DAT[3].MACH_DEF_INDEX; values below 1 are raised to 1.
                     String strVar = String.Format("MACHINE_FRAME_DAT[{0}]", measuredData.nBaseNum) + ".MACH_DEF_INDEX";
-                    int iMachineNum = (int)Robot.KRLVariables[strVar].ConvertToInt32(true);
+                    int iMachineNum = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                     if (iMachineNum < 1)
                     {
                         iMachineNum = 1;
@@ -133,7 +133,7 @@ namespace BelneVel.Measurement.StatesCommon
                 if (measCtrl.IsEKOnly)
                 {
                     String strVar = "$EX_KIN.ET" + MeasurementDataPage.Frame1Index;
-                    String strMech_Type = Robot.KRLVariables[strVar].ConvertToString(true);
+                    String strMech_Type = Measurement.Robot.KRLVariables[strVar].ConvertToString(true);
 
                     if ((measuredData.CanMeasureExtKinTypeWithExtMachMethode(strMech_Type)))
                     {
@@ -141,7 +141,7 @@ namespace BelneVel.Measurement.StatesCommon
                     }
                     else
                     {
-                        MessageHelper.SendInfo(Messages.EXT_KIN_TYPE_INCORRECT, MeasurementDataPage.Frame1Index.ToString(), strMech_Type);
+                        MessageHelper.SendInfo(Messages.ErrorExtMachRootNotPossibleForErsysOrNone, MeasurementDataPage.Frame1Index.ToString(), strMech_Type);
                         return this;
                     }
                 }
@@ -163,7 +163,7 @@ namespace BelneVel.Measurement.StatesCommon
                         // nMachineNum must already be set here, because the MACHINE_DEF lookups
                         // are indexed by it. Only the mechanism type #ROBOT counts as a robot.
                         String strVar = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".MECH_TYPE";
-                        String strMech_Type = Robot.KRLVariables[strVar].ConvertToString(true);
+                        String strMech_Type = Measurement.Robot.KRLVariables[strVar].ConvertToString(true);
 
                         if (strMech_Type == "#ROBOT")
                         {
@@ -175,7 +175,7 @@ namespace BelneVel.Measurement.StatesCommon
                         }
                         
                         strVar = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".COOP_KRC_INDEX";
-                        int iCoopKRC_Index = (int)Robot.KRLVariables[strVar].ConvertToInt32(true);
+                        int iCoopKRC_Index = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                         measuredData.nCoopKRCIndex = iCoopKRC_Index;
                         // On the local controller a robot mechanism is rejected; on any other
                         // controller a cooperation index of 0 is rejected.
@@ -183,7 +183,7 @@ namespace BelneVel.Measurement.StatesCommon
                         {
                             if (measuredData.extMachine == MachineType.Robot)
                             {
-                                MessageHelper.SendInfo(Messages.MACH_ON_ROBOT, "");
+                                MessageHelper.SendInfo(Messages.ErrorCannotCalToSelf, "");
                                 return this;
                             }
                         }
@@ -191,7 +191,7 @@ namespace BelneVel.Measurement.StatesCommon
                         {
                             if (iCoopKRC_Index == 0)
                             {
-                                MessageHelper.SendInfo(Messages.MACH_NOT_INIT, "");
+                                MessageHelper.SendInfo(Messages.ErrorNoKRCForMachine, "");
                                 return this;
                             }
                         }
@@ -199,7 +199,7 @@ namespace BelneVel.Measurement.StatesCommon
                         // rejected.
                         if ((!measCtrl.IsRobotToRobotEnabled) && (measuredData.extMachine != MachineType.Robot))
                         {
-                            MessageHelper.SendInfo(Messages.ROBOT_TO_ROBOT_NOT_ENABLED, "");
+                            MessageHelper.SendInfo(Messages.ErrorOptionNotEnabled, "");
                             return this;
                         }
                     }

@@ -78,7 +78,7 @@ namespace BelneVel.Measurement.StatesCommon
                 try
                 {
                     String strVar = String.Format("MACHINE_FRAME_DAT[{0}]", measuredData.nBaseNum) + ".MACH_DEF_INDEX";
-                    int iMachineNum = (int)Robot.KRLVariables[strVar].ConvertToInt32(true);
+                    int iMachineNum = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                     if (iMachineNum < 1)
                     {
                         iMachineNum = 1;
@@ -140,7 +140,7 @@ namespace BelneVel.Measurement.StatesCommon
                     measuredData.extMachine = MachineType.ExtKin;
 
                     String strVar = String.Format("BASE_DATA[{0}]", measuredData.nBaseNum);
-                    String strData = Robot.KRLVariables[strVar].ConvertToString(true);
+                    String strData = Measurement.Robot.KRLVariables[strVar].ConvertToString(true);
                     // The base frame string is parsed and its six values become the old data,
                     // rounded to single precision.
                     CFrameWrapper frm = new CFrameWrapper(strData, 1);
@@ -155,7 +155,7 @@ namespace BelneVel.Measurement.StatesCommon
                     try
                     {
                         String strVar = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".MECH_TYPE";
-                        String strMech_Type = Robot.KRLVariables[strVar].ConvertToString(true);
+                        String strMech_Type = Measurement.Robot.KRLVariables[strVar].ConvertToString(true);
 
                         if (strMech_Type == "#ROBOT")
                         {
@@ -166,7 +166,7 @@ namespace BelneVel.Measurement.StatesCommon
                             measuredData.extMachine = MachineType.ExtKin;
                         }
                         strVar = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".COOP_KRC_INDEX";
-                        int iCoopKRC_Index = (int)Robot.KRLVariables[strVar].ConvertToInt32(true);
+                        int iCoopKRC_Index = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                         measuredData.nCoopKRCIndex = iCoopKRC_Index;
                         // On the local controller a robot mechanism is rejected and anything else
                         // counts as an external kinematic. On another controller index 0 is
@@ -175,7 +175,7 @@ namespace BelneVel.Measurement.StatesCommon
                         {
                             if (measuredData.extMachine == MachineType.Robot)
                             {
-                                MessageHelper.SendInfo(Messages.FRAME_ON_ROBOT, "");
+                                MessageHelper.SendInfo(Messages.ErrorCannotCalFrameOnSelf, "");
                                 return this;
                             }
                             else
@@ -187,7 +187,7 @@ namespace BelneVel.Measurement.StatesCommon
                         {
                             if (iCoopKRC_Index == 0)
                             {
-                                MessageHelper.SendInfo(Messages.MACH_NOT_INIT, "");
+                                MessageHelper.SendInfo(Messages.ErrorNoKRCForMachine, "");
                                 return this;
                             }
                             else if (iCoopKRC_Index > 1)
@@ -199,7 +199,7 @@ namespace BelneVel.Measurement.StatesCommon
                         // are accepted.
                         if ((!measCtrl.IsFrameOnRobotEnabled) && (iCoopKRC_Index != MeasuredData.nLocalController))
                         {
-                            MessageHelper.SendInfo(Messages.FRAME_ON_ROBOT_NOT_ENABLED, "");
+                            MessageHelper.SendInfo(Messages.ErrorOptionNotEnabled, "");
                             return this;
                         }
                     }
@@ -210,11 +210,11 @@ namespace BelneVel.Measurement.StatesCommon
                 // This runs in both modes: a machine whose ROOT frame has all six values at zero
                 // is rejected.
                 String strVarRoot = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".ROOT";
-                String strRootData = Robot.KRLVariables[strVarRoot].ConvertToString(true);
+                String strRootData = Measurement.Robot.KRLVariables[strVarRoot].ConvertToString(true);
                 CFrameWrapper frmRoot = new CFrameWrapper(strRootData, 1);
                 if (frmRoot.dFrValue[0] == 0 && frmRoot.dFrValue[1] == 0 && frmRoot.dFrValue[2] == 0 && frmRoot.dFrValue[3] == 0 && frmRoot.dFrValue[4] == 0 && frmRoot.dFrValue[5] == 0)
                 {
-                    MessageHelper.SendInfo(Messages.MACH_ROOT_NOT_INIT, "");
+                    MessageHelper.SendInfo(Messages.ErrorMachineNotCal, "");
                     return this;
                 }
 

@@ -69,7 +69,7 @@ namespace BelneVel.Measurement.StatesCommon
 
             // The page starts on the active tool; a value below 1 is raised to 1, e.g. 0 opens
             // index 1.
-            int iToolNum = Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
+            int iToolNum = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
             if (iToolNum < 1)
             {
                 iToolNum = 1;
@@ -240,9 +240,9 @@ namespace BelneVel.Measurement.StatesCommon
             MeasurementDataPage.Frame1Index = measuredData.nToolNum;
             MeasurementDataPage.FrameName = measuredData.strToolName;
 
-            MeasurementDataPage.FrameVal1 = Robot.KRLVariables["REF_TOOL.X"].ConvertToDouble(true);
-            MeasurementDataPage.FrameVal2 = Robot.KRLVariables["REF_TOOL.Y"].ConvertToDouble(true);
-            MeasurementDataPage.FrameVal3 = Robot.KRLVariables["REF_TOOL.Z"].ConvertToDouble(true);
+            MeasurementDataPage.FrameVal1 = Measurement.Robot.KRLVariables["REF_TOOL.X"].ConvertToDouble(true);
+            MeasurementDataPage.FrameVal2 = Measurement.Robot.KRLVariables["REF_TOOL.Y"].ConvertToDouble(true);
+            MeasurementDataPage.FrameVal3 = Measurement.Robot.KRLVariables["REF_TOOL.Z"].ConvertToDouble(true);
         }
 
         private void OnNewLanguage()
@@ -276,9 +276,9 @@ namespace BelneVel.Measurement.StatesCommon
                 // The rotations are stored as 0; only X, Y and Z are written back to REF_TOOL.
                 measuredData.frRefTool = new CFrameWrapper(MeasurementDataPage.FrameVal1, MeasurementDataPage.FrameVal2, MeasurementDataPage.FrameVal3, 0, 0, 0);
 
-                Robot.KRLVariables["REF_TOOL.X"].RawValue = measuredData.frRefTool.dFrValue[0];
-                Robot.KRLVariables["REF_TOOL.Y"].RawValue = measuredData.frRefTool.dFrValue[1];
-                Robot.KRLVariables["REF_TOOL.Z"].RawValue = measuredData.frRefTool.dFrValue[2];
+                Measurement.Robot.KRLVariables["REF_TOOL.X"].RawValue = measuredData.frRefTool.dFrValue[0];
+                Measurement.Robot.KRLVariables["REF_TOOL.Y"].RawValue = measuredData.frRefTool.dFrValue[1];
+                Measurement.Robot.KRLVariables["REF_TOOL.Z"].RawValue = measuredData.frRefTool.dFrValue[2];
 
                 return null;
             }

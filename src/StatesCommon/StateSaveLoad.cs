@@ -1,7 +1,6 @@
 using System;
 
 using SK_CALLBACK = System.EventHandler;
-using SK_FUNCTIONALITY = BelneVel.Measurement.IconFunctionality;
 using BelneVel.Measurement.IStates;
 
 namespace BelneVel.Measurement.StatesCommon

@@ -50,7 +50,7 @@ namespace BelneVel.Measurement.StatesCommon.Errors
 
 		protected virtual void InitPageProperties()
 		{
-			ErrorPage.PointsDisplayed = (int)PointsDisplayed.NoPoints;
+			ErrorPage.PointsDisplayed = 0;
 			ErrorPage.CurrentValueVisible = false;
 			ErrorPage.LimitValueVisible = false;
 		}

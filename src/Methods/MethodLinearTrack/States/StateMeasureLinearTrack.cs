@@ -183,16 +183,12 @@ namespace BelneVel.Measurement.Methods.MethodLinearTrack.States
             catch(KRCException exc)
             {
                 MessageHelper.SendInfo(exc);
-
-                EventArgs ea = null;
-                measCtrl.OnSkBack(ea);
+                measCtrl.OnSkBack(null);
             }
             catch(Exception exc)
             {
                 MessageHelper.SendInfo(exc);
-
-                EventArgs ea = null;
-                measCtrl.OnSkBack(ea);
+                measCtrl.OnSkBack(null);
             }
         }
 

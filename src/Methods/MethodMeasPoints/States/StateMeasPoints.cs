@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BelneVel.Measurement.IStates;
 using BelneVel.Measurement.Pages;
-using BelneVel.Measurement.Model;
 
 namespace BelneVel.Measurement.Methods.MethodMeasPoints.States
 {

@@ -4,9 +4,6 @@ using BelneVel.Measurement.IStates;
 using BelneVel.Measurement.StatesCommon;
 using BelneVel.Measurement.Pages;
 using BelneVel.Measurement.Helpers;
-using BelneVel.KRCDiagnose;
-using BelneVel.KRCFileControl;
-using BelneVel.KRCFileControl.Sync;
 using BelneVel.KRLDom;
 
 

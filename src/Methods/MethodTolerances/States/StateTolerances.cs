@@ -197,7 +197,7 @@ namespace BelneVel.Measurement.Methods.MethodTolerances.States
       }
       catch (System.Exception e)
       {
-        KRCRobotInterface.MessageHelper.SendInfo(e);
+        MessageHelper.SendInfo(e);
       }
     }
 

@@ -1,4 +1,3 @@
-using BelneVel.Calc.Measurement;
 
 namespace BelneVel.Measurement.Methods.MethodToolABCCalPlate.States
 {

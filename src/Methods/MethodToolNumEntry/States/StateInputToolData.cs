@@ -88,7 +88,7 @@ namespace BelneVel.Measurement.Methods.MethodToolNumEntry.States
 
         private void InitPageProperties()
         {
-            MeasurementDataPage.frameDataType = BelneVel.Measurement.Pages.FrameType.Tool;
+            MeasurementDataPage.frameDataType = FrameType.Tool;
             MeasurementDataPage.ShowFrame1();
 
             //Read only fields

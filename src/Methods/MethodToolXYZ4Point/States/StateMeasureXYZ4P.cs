@@ -223,14 +223,14 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZ4Point.States
                 string opMode = Measurement.Robot.KRLVariables["$MODE_OP"].ConvertToString(true);
                 if (!opMode.Equals("#T1"))
                 {
-                    MessageHelper.SendInfo(Messages.NO_OPMODE_T1,"");
+                    MessageHelper.SendInfo(Messages.ErrorNotT1Mode,"");
                     return;
                 }
                 // Uses the pose already stored for this step, not the temporary one, so moving
                 // back needs a point that passed the spacing check.
                 if (!this.measuredData.frMeasured[this.nPointStep - 1].IsValid())
                 {
-                    MessageHelper.SendInfo(Messages.NO_MEAS_POINT, "");
+                    MessageHelper.SendInfo(Messages.ErrorPointInvalid, "");
                     return;
                 }
                 // A fixed en-US culture keeps the decimal point as a dot whatever the display

@@ -5,12 +5,10 @@ using System.IO;
 using System.Threading;
 using System.Runtime.Remoting;
 using BelneVel.KrcFileLib;
-using BelneVel.App;
 
 using BelneVel.Measurement;
 using BelneVel.Measurement.StatesCommon;
 using BelneVel.Measurement.Pages;
-using BelneVel.Measurement.CalibData;
 using BelneVel.Measurement.IStates;
 
 using CalcMeasurement;

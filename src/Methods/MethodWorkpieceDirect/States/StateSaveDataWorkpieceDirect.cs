@@ -1,7 +1,6 @@
 using System;
 using BelneVel.Measurement.StatesCommon;
 using SK_CALLBACK = System.EventHandler;
-using SK_FUNCTIONALITY = BelneVel.Measurement.IconFunctionality;
 
 namespace BelneVel.Measurement.Methods.MethodWorkpieceDirect.States
 {
