@@ -68,6 +68,11 @@ namespace BelneVel.Measurement
 		private IPOMODE ePrevIPO = IPOMODE.BASE;
 
 		/// <summary>
+		/// Calibration tolerances; null until TolData is first read.
+		/// </summary>
+		private ToleranceData tolData = null;
+
+		/// <summary>
 		/// $ET1_TFLA3 as it was before SaveLinearTrack wrote the new value; null until then.
 		/// </summary>
 		private string strTFLA3BeforeSave = null;
@@ -81,10 +86,6 @@ namespace BelneVel.Measurement
 		/// Number of points the method measures, one per measure step.
 		/// </summary>
 		public int nNumPoints;
-		/// <summary>
-		/// Calibration tolerances, read from the tolerance file when the data is created.
-		/// </summary>
-		public ToleranceData TolData;
 
 		/// <summary>
 		/// Tool (or workpiece) number and name; the old values are those before the change.
@@ -232,8 +233,6 @@ namespace BelneVel.Measurement
 			this.measuredItem = measuredItem;
 			this.nNumPoints = (nNumPoints > 0) ? nNumPoints : 0;
 
-			TolData = GetTolerances();
-
 			frMeasured = CreateFrames(this.nNumPoints);
 			frBaseC = CreateFrames(this.nNumPoints);
 			frRobRootC = CreateFrames(this.nNumPoints);
@@ -262,6 +261,27 @@ namespace BelneVel.Measurement
 		#endregion
 
 		#region Properties
+		/// <summary>
+		/// Calibration tolerances from measCtrl.GetTolerances(), defaults when there are none. They
+		/// are read on first use, so methods that need no tolerances do not touch the tolerance
+		/// file.
+		/// </summary>
+		public ToleranceData TolData
+		{
+			get
+			{
+				if (tolData == null)
+				{
+					tolData = GetTolerances();
+				}
+				return tolData;
+			}
+			set
+			{
+				tolData = value;
+			}
+		}
+
 		/// <summary>
 		/// IPO mode found by the last StorePrevIPO, to be set again after a measurement.
 		/// </summary>
@@ -622,9 +642,8 @@ namespace BelneVel.Measurement
 		}
 
 		/// <summary>
-		/// Writes the linear track: $ET1_TFLA3, $ET1_TA1KR from dNewET1_TA1KR and, when it differs
-		/// from the one read, the axis direction $AXIS_DIR[7]. Without a calculated nAxisDir (numeric
-		/// entry) the direction follows bTrackDirCorrect as in the measure step.
+		/// Writes the linear track: $ET1_TFLA3, $ET1_TA1KR from dNewET1_TA1KR and, when the measure
+		/// step worked out an axis direction nAxisDir that differs from the one read, $AXIS_DIR[7].
 		/// </summary>
 		/// <param name="strData">frame literal of $ET1_TFLA3, without the FRAME: prefix</param>
 		/// <returns>false, after a message, if the controller refused a write</returns>
@@ -641,21 +660,10 @@ namespace BelneVel.Measurement
 				Measurement.Robot.KRLVariables[KRLStrings.ET1_TA1KR].RawValue =
 					BuildLiteral(FramePrefix.WithoutFramePrefix, astrFrameKeys, dNewET1_TA1KR, 0, FRAME_VALUES);
 
-				int nDir = nAxisDir;
-				if (nDir == 0 && nOldAxisDir != 0)
+				// 0 means no direction was worked out (numerical entry): $AXIS_DIR[7] stays
+				if (nAxisDir != 0 && nAxisDir != nOldAxisDir)
 				{
-					if (bTrackDirCorrect)
-					{
-						nDir = (nOldAxisDir == 1) ? -1 : 1;
-					}
-					else
-					{
-						nDir = nOldAxisDir;
-					}
-				}
-				if (nDir != 0 && nDir != nOldAxisDir)
-				{
-					Measurement.Robot.KRLVariables[KRLStrings.AXIS_DIR7].RawValue = nDir;
+					Measurement.Robot.KRLVariables[KRLStrings.AXIS_DIR7].RawValue = nAxisDir;
 				}
 			}
 			catch (Exception e)
