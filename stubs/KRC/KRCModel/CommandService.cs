@@ -50,7 +50,7 @@ namespace BelneVel.KRCModel.Commands
 			}
 			lock (buttonStates)
 			{
-				buttonStates[e.Name.Trim()] = e.Enable;
+				buttonStates[e.Name] = e.Enable;
 			}
 			EventHandler handler = Changed;
 			if (handler != null)
