@@ -98,6 +98,8 @@ namespace StartProgram
 			plugInArea.Controls.Add(measurement);
 			measurement.Connect(model);
 			measurement.SoftKeyBarChanged += delegate { OnUi(ShowSoftKeyBar); };
+			// A method names its bar before Show reopens a closed plug-in, so the bar is shown again then.
+			measurement.ShowCalled += delegate { OnUi(ShowSoftKeyBar); };
 			measurement.Closed += delegate { OnUi(ShowClosed); };
 			model.Commands.Changed += delegate { OnUi(ShowButtonStates); };
 			model.Messages.Changed += delegate { OnUi(ShowMessages); };
