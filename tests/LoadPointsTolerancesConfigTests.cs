@@ -31,6 +31,7 @@ namespace Tests
 				h.Type("txtIndex", "2");
 				h.Enter();
 				Assert.Equal("-1.000", h.Find("txtMass").Text);
+				// The entry screen goes on to the save screen; a Save softkey here closed without saving.
 				Assert.Equal(new[] { Plugin.Sk.DefaultLoad, Plugin.Sk.Back, Plugin.Sk.Continue, Plugin.Sk.Cancel }, BarCommands(h));
 				h.Type("txtMass", "12.5");
 				h.Type("txtX", "-100");
@@ -99,7 +100,7 @@ namespace Tests
 				h.ParamKey(true);
 				Assert.Equal("3", h.Find("txtIndex").Text);
 				Assert.Equal(new[] { LanguageKey.TOOL_XYZ4P, LanguageKey.TOOL_ABC_WORLD }, Methods(h));
-				Assert.Equal(poses.SelectMany(p => p).Select(Shown), ShownPoints(h));
+				Assert.Equal(poses.SelectMany(p => p).Select(v => ((float)v).ToString("F3", En)), ShownPoints(h));
 				h.Find<ListBox>("lstMeasurementMethod").SelectedIndex = 1;
 				Assert.Equal(new[] { "900.000", "50.000", "700.000", "0.000", "90.000", "0.000" }, ShownPoints(h));
 				h.Press(Plugin.Sk.Cancel);
@@ -156,7 +157,7 @@ namespace Tests
 			using (Harness h = new Harness())
 			{
 				string file = StoredFile(h, typeof(MeasurementPoints));
-				Directory.CreateDirectory(file);
+				Directory.CreateDirectory(file); // a folder where the file belongs: it can't be written
 				h.Show("32");
 				h.Enter();
 				h.Type("txtVal1", "1600");
@@ -166,7 +167,7 @@ namespace Tests
 				Assert.Equal((int)Msg.ErrorWritingPoints, h.Messages.Last().Id);
 
 				Directory.Delete(file);
-				File.WriteAllText(file, "<MeasurementPoints><Bases>");
+				File.WriteAllText(file, "<MeasurementPoints><Bases>"); // malformed
 				h.Show("71");
 				Assert.Equal((int)Msg.ErrorReadingPoints, h.Messages.Last().Id);
 				Assert.Equal(new[] { LanguageKey.NOT_MEASURED }, Methods(h));
@@ -221,7 +222,7 @@ namespace Tests
 			{
 				string file = StoredFile(h, typeof(ToleranceData));
 				Directory.CreateDirectory(Path.GetDirectoryName(file));
-				File.WriteAllText(file, "<ToleranceData><MaxError>");
+				File.WriteAllText(file, "<ToleranceData><MaxError>"); // malformed
 				h.Show("80");
 				Assert.Equal((int)Msg.ErrorReadingTolerances, h.Messages.Last().Id);
 				Assert.Equal(DefaultTolerances, Tolerances(h));
@@ -239,7 +240,7 @@ namespace Tests
 				h.Type("txtToolMinDist", "20");
 				h.Type("txtMaxError", "4");
 				File.Delete(file);
-				Directory.CreateDirectory(file);
+				Directory.CreateDirectory(file); // a folder where the file belongs: it can't be written
 				h.Press(Plugin.Sk.OK);
 				Assert.Equal((int)Msg.ErrorWritingTolerances, h.Messages.Last().Id);
 				Assert.False(h.Measurement.IsClosed);
@@ -356,11 +357,6 @@ namespace Tests
 			return File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SoftKeyBars.txt"))
 				.SkipWhile(l => !l.StartsWith("[" + h.Bar + "]")).Skip(1).TakeWhile(l => l.Trim().Length > 0)
 				.Select(l => (Plugin.Sk)byte.Parse(l.Split(' ')[0])).ToArray();
-		}
-
-		private static string Shown(double value)
-		{
-			return ((float)value).ToString("F3", En);
 		}
 
 		/// <summary>
