@@ -56,6 +56,14 @@ namespace BelneVel.Measurement.Methods.MethodToolABC2P
 		#endregion
 
 		/// <summary>
+		/// Move-to-point is handed to the active measure step.
+		/// </summary>
+		public override void OnMoveToPoint()
+		{
+			this.GetCurrentState().MoveToPoint();
+		}
+
+		/// <summary>
 		/// Returns the number held in the measured data, which may have come from the constructor
 		/// or from the input step.
 		/// </summary>
