@@ -15,6 +15,9 @@ namespace Tests
 	/// </summary>
 	public class ToolOrientationJobsTests
 	{
+		/// <summary>A tool with its X axis pointing down and its Y along world -Y: Rx(180)*Ry(-90).</summary>
+		private static readonly double[,] XDown = { { 0, 0, -1 }, { 0, -1, 0 }, { -1, 0, 0 } };
+
 		[Fact]
 		public void Key21ToolXYZRefSavesTheToolPointThatTouchesTheReferenceTip()
 		{
@@ -30,6 +33,7 @@ namespace Tests
 				Measure(h, Flange(tool, tip, 30, 20, 170), 30, 20, 170);
 				h.Press(Plugin.Sk.Save);
 				AssertTool(h, 3, "XYZ", tool);
+				Assert.Contains(h.Log, e => e.Key == LanguageKey.LOG_TOOL_XYZREF && e.Parameters[0] == "3");
 				Assert.True(h.Measurement.IsClosed);
 			}
 		}
@@ -47,6 +51,7 @@ namespace Tests
 				Measure(h, Flange(Add(Add(xyz, Col(t, 0, 20)), Col(t, 1, 40)), r, -20, 70, 0), -20, 70, 0);
 				h.Press(Plugin.Sk.Save);
 				AssertTool(h, 1, "XYZABC", xyz.Concat(abc).ToArray());
+				Assert.Contains(h.Log, e => e.Key == LanguageKey.LOG_TOOL && e.Parameters.SequenceEqual(new[] { "1", "40.000", "-30.000", "60.000" }));
 			}
 		}
 
@@ -54,9 +59,8 @@ namespace Tests
 		public void Key23ToolABCWorld6DSavesTheToolWhoseXAxisPointsDown()
 		{
 			double[] abc = { 30, -20, 45 };
-			// the tool's X down, its Y along world -Y: in world K = Rx(180)*Ry(-90); flange = K * T^T
-			double[,] k = { { 0, 0, -1 }, { 0, -1, 0 }, { -1, 0, 0 } };
-			double[] flange = Abc(Mul(k, Transpose(Rot(abc[0], abc[1], abc[2]))));
+			// 6D: the tool in world is XDown, so the flange is XDown * T^T
+			double[] flange = Abc(Mul(XDown, Transpose(Rot(abc[0], abc[1], abc[2]))));
 			using (Harness h = new Harness("23"))
 			{
 				ChooseTool(h, 1);
@@ -64,8 +68,9 @@ namespace Tests
 				((ComboBox)h.Find("cmbDimension")).SelectedIndex = 1;
 				h.Press(Plugin.Sk.Continue);
 				Measure(h, new double[] { 700, 100, 600 }, flange[0], flange[1], flange[2]);
-				h.Press(Plugin.Sk.Save);
+				h.Enter();
 				AssertTool(h, 1, "XYZABC", new double[] { 12.5, -3, 185 }.Concat(abc).ToArray());
+				Assert.Contains(h.Log, e => e.Key == LanguageKey.LOG_TOOL_ABCW && e.Parameters[0] == "1");
 			}
 		}
 
@@ -85,7 +90,7 @@ namespace Tests
 				Assert.Equal(Plugin.SK_CALPLATEORI_LOAD_PTS_BACK_SAVE_CANCEL, h.Bar);
 				h.Press(Plugin.Sk.ABCCalPlate);
 				AssertTool(h, 4, "XYZ", tool);
-				Assert.Contains(h.Log, e => e.Key == "LogToolXYZRef" && e.Parameters[0] == "4");
+				Assert.Contains(h.Log, e => e.Key == LanguageKey.LOG_TOOL_XYZREF && e.Parameters[0] == "4");
 				Assert.Equal("4", h.Find("txtItem1Index").Text);
 				Assert.Equal(Plugin.SK_MEASURE_BACK_CONTINUE_CANCEL, h.Bar);
 				Assert.False(h.Measurement.IsClosed);
@@ -96,9 +101,8 @@ namespace Tests
 		public void Key27ToolABCCalPlateMeasures5DWithTheTurnAboutXLeftAtZero()
 		{
 			double[] abc = { -50, 25, 0 };
-			double[,] k = { { 0, 0, -1 }, { 0, -1, 0 }, { -1, 0, 0 } };
 			// the tool turned 70 degrees about its X axis (down): 5D does not see it
-			double[] flange = Abc(Mul(Mul(k, Rot(0, 0, 70)), Transpose(Rot(abc[0], abc[1], abc[2]))));
+			double[] flange = Abc(Mul(Mul(XDown, Rot(0, 0, 70)), Transpose(Rot(abc[0], abc[1], abc[2]))));
 			using (Harness h = new Harness("27"))
 			{
 				ChooseTool(h, 1);
@@ -106,7 +110,7 @@ namespace Tests
 				Measure(h, new double[] { 500, 0, 500 }, flange[0], flange[1], flange[2]);
 				h.Press(Plugin.Sk.Save);
 				AssertTool(h, 1, "XYZABC", new double[] { 12.5, -3, 185 }.Concat(abc).ToArray());
-				Assert.Contains(h.Log, e => e.Key == "LogToolABCWorld" && e.Parameters[0] == "1");
+				Assert.Contains(h.Log, e => e.Key == LanguageKey.LOG_TOOL_ABCW && e.Parameters[0] == "1");
 			}
 		}
 

@@ -98,6 +98,8 @@ namespace StartProgram
 			plugInArea.Controls.Add(measurement);
 			measurement.Connect(model);
 			measurement.SoftKeyBarChanged += delegate { OnUi(ShowSoftKeyBar); };
+			// a method names its bar before Show opens the plug-in again after a close
+			measurement.ShowCalled += delegate { OnUi(ShowSoftKeyBar); };
 			measurement.Closed += delegate { OnUi(ShowClosed); };
 			model.Commands.Changed += delegate { OnUi(ShowButtonStates); };
 			model.Messages.Changed += delegate { OnUi(ShowMessages); };
