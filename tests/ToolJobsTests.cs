@@ -173,8 +173,11 @@ namespace Tests
 		[Fact]
 		public void Key20FinishSoftkeysSaveTheToolAndStartTheNextMethodForIt()
 		{
-			foreach (var next in new[] { new { Sk = Plugin.Sk.ABC2Point, Field = "txtItem1Index" }, new { Sk = Plugin.Sk.ABCWorld, Field = "lblItem1Index" },
-				new { Sk = Plugin.Sk.ToolLoad, Field = "txtIndex" }, new { Sk = Plugin.Sk.ABCCalPlate, Field = "txtItem1Index" } })
+			foreach (var next in new[] {
+				new { Sk = Plugin.Sk.ABC2Point, Bar = Plugin.SK_MEASURE_BACK_CONTINUE_CANCEL, Field = "txtItem1Index" },
+				new { Sk = Plugin.Sk.ABCWorld, Bar = Plugin.SK_BACK_CONTINUE_CANCEL, Field = "lblItem1Index" },
+				new { Sk = Plugin.Sk.ToolLoad, Bar = Plugin.SK_DEFAULT_BACK_SAVE_CANCEL, Field = "txtIndex" },
+				new { Sk = Plugin.Sk.ABCCalPlate, Bar = Plugin.SK_MEASURE_BACK_CONTINUE_CANCEL, Field = "txtItem1Index" } })
 				using (Harness h = new Harness("20"))
 				{
 					h.ParamKey(true);
@@ -188,6 +191,7 @@ namespace Tests
 						Softkey(h, next.Sk);
 
 					Assert.Equal(Tool[2], h.Double("TOOL_DATA[3].Z"), 3);
+					Assert.Equal(next.Bar, h.Bar);
 					Assert.Equal("3", h.Find(next.Field).Text);
 					Assert.False(h.Measurement.IsClosed);
 				}
