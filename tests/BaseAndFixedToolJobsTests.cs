@@ -1,0 +1,241 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Xunit;
+using Plugin = BelneVel.Measurement.Measurement;
+
+namespace Tests
+{
+	public class BaseAndFixedToolJobsTests
+	{
+		// Base 3-point: origin, X axis and XY plane touched with reference tool 1; the base they span is saved.
+		[Fact]
+		public void Base3PointSavesTheFrameThePointsSpan()
+		{
+			double[] b = { 800, -200, 150, 30, 10, -20 };
+			using (Harness h = new Harness("30"))
+			{
+				h.Type("txtItem1Index", "2");
+				h.Type("txtName", "Pallet");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // reference tool 1
+				foreach (double[] p in new[] { new double[] { 0, 0, 0 }, new double[] { 300, 0, 0 }, new double[] { 100, 200, 0 } })
+				{
+					h.SetVar("$POS_ACT", Pose(Mul(b, new[] { p[0], p[1], p[2], 0, 0, 0 })));
+					h.Press(Plugin.Sk.MeasurePoint);
+					h.Press(Plugin.Sk.Continue);
+				}
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(b, "BASE_DATA[2]", h);
+				Assert.Equal("Pallet", h.Get("BASE_NAME[2,]").Trim('"', ' '));
+				Assert.Equal("#BASE", h.Get("BASE_TYPE[2]"));
+				Assert.True(h.Measurement.IsClosed);
+				Assert.Contains("LogBase3P: 2, 800.000, -200.000, 150.000, 30.000, 10.000, -20.000", Logbook(h));
+			}
+		}
+
+		// Base indirect: four points of known base coordinates, typed and touched; the fitted base is saved.
+		[Fact]
+		public void BaseIndirectSavesTheFittedFrame()
+		{
+			double[] b = { 1200, 300, -50, -45, 5, 170 };
+			using (Harness h = new Harness("31"))
+			{
+				h.Type("txtItem1Index", "3");
+				h.Type("txtName", "Fixture");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				foreach (double[] p in Known4)
+				{
+					MeasureAt(h, Mul(b, new[] { p[0], p[1], p[2], 0, 0, 0 }));
+					TypeXyz(h, p);
+					h.Press(Plugin.Sk.Continue);
+				}
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(b, "BASE_DATA[3]", h);
+				Assert.Equal("#BASE", h.Get("BASE_TYPE[3]"));
+				Assert.Contains("LogBaseIndirect: 3, 1200.000, 300.000, -50.000, -45.000, 5.000, 170.000", Logbook(h));
+			}
+		}
+
+		// Base numeric entry: the typed frame is saved as typed.
+		[Fact]
+		public void BaseNumEntrySavesTheTypedFrame()
+		{
+			using (Harness h = new Harness("32"))
+			{
+				h.Type("txtItem1Index", "4");
+				h.Type("txtName", "Jig");
+				h.Press(Plugin.Sk.Continue);
+				string[] v = { "10.5", "-20", "30", "90", "-45", "1.25" };
+				for (int i = 0; i < 6; i++)
+					h.Type("txtVal" + (i + 1), v[i]);
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(new[] { 10.5, -20, 30, 90, -45, 1.25 }, "BASE_DATA[4]", h);
+				Assert.Equal("Jig", h.Get("BASE_NAME[4,]").Trim('"', ' '));
+				Assert.Equal("#BASE", h.Get("BASE_TYPE[4]"));
+				Assert.Contains("LogBaseNumEntry: 4, 10.500", Logbook(h));
+			}
+		}
+
+		// Workpiece direct: the robot holds the workpiece, its origin, X axis and XY plane are
+		// brought to the fixed tool's TCP; the workpiece frame (in the flange) is saved as a #TCP tool.
+		[Fact]
+		public void WorkpieceDirectSavesTheWorkpieceAsTcpTool()
+		{
+			double[] w = { 50, -80, 240, 20, -30, 175 };
+			using (Harness h = FixedToolHarness("40"))
+			{
+				h.Type("txtItem1Index", "4");
+				h.Type("txtName", "Housing");
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "5");
+				h.Press(Plugin.Sk.Continue);
+				double[][] pts = { new double[] { 0, 0, 0 }, new double[] { 250, 0, 0 }, new double[] { 60, 180, 0 } };
+				for (int i = 0; i < 3; i++)
+				{
+					MeasureAt(h, TcpModePose(w, pts[i], new double[] { 0, 0, 0, 10 * i, 20, 180 - 15 * i }));
+					h.Press(Plugin.Sk.Continue);
+				}
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(w, "TOOL_DATA[4]", h);
+				Assert.Equal("#TCP", h.Get("TOOL_TYPE[4]"));
+				Assert.Equal("Housing", h.Get("TOOL_NAME[4,]").Trim('"', ' '));
+				Assert.Contains("MSR 18 LogWorkpiece: LabelWorkpieceNum, 4, 50.000, -80.000, 240.000, 20.000, -30.000, 175.000", Logbook(h));
+			}
+		}
+
+		// Workpiece indirect: four points of known workpiece coordinates brought to the fixed TCP;
+		// the fitted workpiece frame is saved as a #TCP tool.
+		[Fact]
+		public void WorkpieceIndirectSavesTheFittedWorkpiece()
+		{
+			double[] w = { -30, 120, 310, 100, 15, -160 };
+			using (Harness h = FixedToolHarness("41"))
+			{
+				h.Type("txtItem1Index", "6");
+				h.Type("txtName", "Panel");
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "5");
+				h.Press(Plugin.Sk.Continue);
+				for (int i = 0; i < 4; i++)
+				{
+					MeasureAt(h, TcpModePose(w, Known4[i], new double[] { 0, 0, 0, -20 * i, 30, 170 }));
+					TypeXyz(h, Known4[i]);
+					h.Press(Plugin.Sk.Continue);
+				}
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(w, "TOOL_DATA[6]", h);
+				Assert.Equal("#TCP", h.Get("TOOL_TYPE[6]"));
+				Assert.Contains("MSR 19 LogWorkpiece: LabelWorkpieceNum, 6, -30.000, 120.000, 310.000", Logbook(h));
+			}
+		}
+
+		/// <summary>
+		/// The fixed tool FT: BASE_DATA[5], type #TCP.
+		/// </summary>
+		private static readonly double[] FT = { 1400, 600, 900, 0, 45, 0 };
+
+		private static Harness FixedToolHarness(string key)
+		{
+			Harness h = new Harness();
+			h.SetVar("BASE_DATA[5]", Pose(FT));
+			h.SetVar("BASE_TYPE[5]", "#TCP");
+			h.SetVar("BASE_NAME[5,]", "\"Glue nozzle\"");
+			h.Show(key);
+			return h;
+		}
+
+		/// <summary>
+		/// $POS_ACT in IPO mode #TCP with $TOOL = $NULLFRAME and $BASE = the fixed tool: the fixed
+		/// TCP in the flange, when the flange (orientation given) brings point p of the held
+		/// workpiece w to the fixed TCP.
+		/// </summary>
+		private static double[] TcpModePose(double[] w, double[] p, double[] flangeOri)
+		{
+			double[] wp = Mul(w, new[] { p[0], p[1], p[2], 0, 0, 0 });
+			double[] f = Mul(new[] { FT[0], FT[1], FT[2], flangeOri[3], flangeOri[4], flangeOri[5] }, Inv(new[] { wp[0], wp[1], wp[2], 0, 0, 0 }));
+			return Mul(Inv(f), FT);
+		}
+
+		private static readonly double[][] Known4 = { new double[] { 0, 0, 0 }, new double[] { 400, 0, 0 }, new double[] { 0, 300, 0 }, new double[] { 200, 100, 150 } };
+
+		private static string Logbook(Harness h)
+		{
+			return string.Join("\n", h.Log);
+		}
+
+		private static void MeasureAt(Harness h, double[] pose)
+		{
+			h.SetVar("$POS_ACT", Pose(pose));
+			h.Press(Plugin.Sk.MeasurePoint);
+		}
+
+		private static void TypeXyz(Harness h, double[] p)
+		{
+			for (int i = 0; i < 3; i++)
+				h.Type("txtVal" + (i + 1), p[i].ToString(CultureInfo.InvariantCulture));
+		}
+
+		// ---- frames as {X,Y,Z,A,B,C}, R = Rz(A)*Ry(B)*Rx(C), mapping child to parent ----
+
+		private static double[,] Rot(double[] f)
+		{
+			double a = f[3] * Math.PI / 180, b = f[4] * Math.PI / 180, c = f[5] * Math.PI / 180;
+			double ca = Math.Cos(a), sa = Math.Sin(a), cb = Math.Cos(b), sb = Math.Sin(b), cc = Math.Cos(c), sc = Math.Sin(c);
+			return new[,] { { ca * cb, ca * sb * sc - sa * cc, ca * sb * cc + sa * sc },
+				{ sa * cb, sa * sb * sc + ca * cc, sa * sb * cc - ca * sc }, { -sb, cb * sc, cb * cc } };
+		}
+
+		private static double[] Frame(double[,] r, double[] p)
+		{
+			double d = 180 / Math.PI;
+			return new[] { p[0], p[1], p[2], Math.Atan2(r[1, 0], r[0, 0]) * d,
+				Math.Atan2(-r[2, 0], Math.Sqrt(r[0, 0] * r[0, 0] + r[1, 0] * r[1, 0])) * d, Math.Atan2(r[2, 1], r[2, 2]) * d };
+		}
+
+		/// <summary>f * g</summary>
+		private static double[] Mul(double[] f, double[] g)
+		{
+			double[,] rf = Rot(f), rg = Rot(g), r = new double[3, 3];
+			double[] p = new double[3];
+			for (int i = 0; i < 3; i++)
+			{
+				p[i] = f[i];
+				for (int j = 0; j < 3; j++)
+				{
+					p[i] += rf[i, j] * g[j];
+					for (int k = 0; k < 3; k++)
+						r[i, j] += rf[i, k] * rg[k, j];
+				}
+			}
+			return Frame(r, p);
+		}
+
+		private static double[] Inv(double[] f)
+		{
+			double[,] r = Rot(f), t = new double[3, 3];
+			double[] p = new double[3];
+			for (int i = 0; i < 3; i++)
+				for (int j = 0; j < 3; j++)
+				{
+					t[i, j] = r[j, i];
+					p[i] -= r[j, i] * f[j];
+				}
+			return Frame(t, p);
+		}
+
+		private static string Pose(double[] f)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "{{X {0},Y {1},Z {2},A {3},B {4},C {5}}}", f[0], f[1], f[2], f[3], f[4], f[5]);
+		}
+
+		private static void AssertFrame(double[] expected, string name, Harness h, double tol = 1e-3)
+		{
+			string[] keys = { "X", "Y", "Z", "A", "B", "C" };
+			for (int i = 0; i < 6; i++)
+				Assert.True(Math.Abs(expected[i] - h.Double(name + "." + keys[i])) < tol, name + " " + h.Get(name) + " expected " + Pose(expected));
+		}
+	}
+}
