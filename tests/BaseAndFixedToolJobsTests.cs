@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 using Plugin = BelneVel.Measurement.Measurement;
 
@@ -31,6 +32,80 @@ namespace Tests
 				Assert.Equal("#BASE", h.Get("BASE_TYPE[2]"));
 				Assert.True(h.Measurement.IsClosed);
 				Assert.Contains("LogBase3P: 2, 800.000, -200.000, 150.000, 30.000, 10.000, -20.000", Logbook(h));
+			}
+		}
+
+		// Base 3-point: a point nearer than BaseMinDist and a third point on the X axis line are
+		// refused with their error screens (the angle error logged); after Back and measuring
+		// again the points already taken still give the right base.
+		[Fact]
+		public void Base3PointRefusesTooCloseAndInLinePointsAndRecovers()
+		{
+			double[] b = { 800, -200, 150, 30, 10, -20 };
+			using (Harness h = new Harness("30"))
+			{
+				h.Type("txtItem1Index", "2");
+				h.Type("txtName", "Pallet");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, Mul(b, new double[] { 0, 0, 0, 0, 0, 0 }));
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, Mul(b, new double[] { 30, 0, 0, 0, 0, 0 }));
+				h.Press(Plugin.Sk.Continue);
+				Assert.Equal("LabelErrorPointsTooClose 30.000 50.000", ErrorShown(h));
+				Assert.False(h.ButtonEnabled("CONTINUE_MEASURE"));
+				h.Press(Plugin.Sk.Back);
+				MeasureAt(h, Mul(b, new double[] { 300, 0, 0, 0, 0, 0 }));
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, Mul(b, new double[] { 600, 10, 0, 0, 0, 0 }));
+				h.Press(Plugin.Sk.Continue);
+				Assert.StartsWith("LabelErrorPointsInALine 0.95", ErrorShown(h));
+				Assert.Contains("LogBaseAngleError", Logbook(h));
+				h.Press(Plugin.Sk.Back);
+				MeasureAt(h, Mul(b, new double[] { 100, 200, 0, 0, 0, 0 }));
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(b, "BASE_DATA[2]", h);
+			}
+		}
+
+		// Base indirect: typed points too close to each other, four points in a line and a fit
+		// above MaxError are refused with their error screens; the corrected fourth point fits.
+		[Fact]
+		public void BaseIndirectRefusesBadPointsUntilTheyFit()
+		{
+			double[] b = { 1200, 300, -50, -45, 5, 170 };
+			double[][] known = { new double[] { 0, 0, 0 }, new double[] { 150, 0, 0 }, new double[] { 300, 0, 0 }, new double[] { 450, 0, 0 } };
+			using (Harness h = new Harness("31"))
+			{
+				h.Type("txtName", "Fixture");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				for (int i = 0; i < 4; i++)
+				{
+					MeasureAt(h, Mul(b, new[] { known[i][0], known[i][1], known[i][2], 0, 0, 0 }));
+					TypeXyz(h, i == 1 ? new double[] { 5, 0, 0 } : known[i]);
+					h.Press(Plugin.Sk.Continue);
+					if (i == 1)
+					{
+						Assert.Equal("LabelErrorInputPointDist 5.000 8.000", ErrorShown(h));
+						h.Press(Plugin.Sk.Back);
+						TypeXyz(h, known[1]);
+						h.Press(Plugin.Sk.Continue);
+					}
+				}
+				Assert.Equal("LabelErrorPointsInPlane", ErrorShown(h));
+				h.Press(Plugin.Sk.Back);
+				MeasureAt(h, Mul(b, new double[] { 140, 200, 0, 0, 0, 0 }));
+				TypeXyz(h, new double[] { 100, 200, 0 });
+				h.Press(Plugin.Sk.Continue);
+				Assert.Equal("LabelMeasureError 18.152 5.000", ErrorShown(h));
+				Assert.Contains("LogBaseMeasureError", Logbook(h));
+				h.Press(Plugin.Sk.Back);
+				TypeXyz(h, new double[] { 140, 200, 0 });
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(b, "BASE_DATA[1]", h);
 			}
 		}
 
@@ -132,6 +207,82 @@ namespace Tests
 			}
 		}
 
+		// Fixed tool 6D, working direction X: its TCP touched with reference tool 1, then the
+		// flange set against its axes; saved into BASE_DATA[n] with type #TCP.
+		[Fact]
+		public void FixedToolSavesTcpAndOrientationAsTcpBase()
+		{
+			double[] ft = { 1500, -400, 700, 60, -20, 35 };
+			using (Harness h = new Harness("42"))
+			{
+				h.Type("txtItem1Index", "7");
+				h.Type("txtName", "Spindle");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // reference tool 1
+				h.Find<ComboBox>("cmbDimension").SelectedIndex = 1; // 6D
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 90, 0 });
+				h.Press(Plugin.Sk.Continue);
+				// flange = FT * Ry(90) * Rx(180): the fixed tool's X axis points at the flange (along -Z)
+				MeasureAt(h, Mul(ft, new double[] { -300, 0, 0, 0, 90, 180 }));
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(ft, "BASE_DATA[7]", h);
+				Assert.Equal("#TCP", h.Get("BASE_TYPE[7]"));
+				Assert.Equal("Spindle", h.Get("BASE_NAME[7,]").Trim('"', ' '));
+				Assert.Contains("LogFixedToolWithOptions: 7, 1500.000, -400.000, 700.000, 60.000, -20.000, 35.000", Logbook(h));
+			}
+		}
+
+		// Fixed tool on external kinematic 2 (the turntable, MACHINE_DEF[3]), 5D: measured in the
+		// base on the turntable's flange, saved into its base BASE_DATA[18] with the machine link.
+		[Fact]
+		public void FixedToolOnExternalKinematicSavesTheOffsetWithTheMachineLink()
+		{
+			double[] ft = { 120, -35, 60, 25, -40, 0 }; // 5D X: no turn about the X axis
+			using (Harness h = new Harness("43"))
+			{
+				h.ParamKey(true); // external kinematic 1 -> 2
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // reference tool 1
+				h.Press(Plugin.Sk.Continue); // 5D, X
+				Assert.StartsWith("{X 1500.0,Y 800.0,Z 400.0", h.Get("$BASE")); // the turntable's flange
+				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 0, 0 });
+				h.Press(Plugin.Sk.Continue);
+				// turned 33 degrees about the working axis, which 5D leaves free
+				MeasureAt(h, Mul(Mul(ft, new double[] { 0, 0, 0, 0, 0, 33 }), new double[] { -300, 0, 0, 0, 90, 180 }));
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(ft, "BASE_DATA[18]", h);
+				Assert.Equal("#TCP", h.Get("BASE_TYPE[18]"));
+				Assert.Equal("3", h.Get("MACHINE_FRAME_DAT[18].MACH_DEF_INDEX"));
+				Assert.Equal("Turntable", h.Get("MACHINE_FRAME_DAT[18].PARENT[]").Trim('"', ' '));
+				Assert.Contains("LogFixedToolExtKin: LabelExtKinNum, 2, 120.000, -35.000, 60.000, 25.000, -40.000, 0.000", Logbook(h));
+			}
+		}
+
+		// Fixed tool numeric entry: the typed frame is saved into BASE_DATA[n] with type #TCP.
+		[Fact]
+		public void FixedToolNumEntrySavesTheTypedFrameAsTcpBase()
+		{
+			using (Harness h = new Harness("44"))
+			{
+				h.Type("txtItem1Index", "9");
+				h.Type("txtName", "Deburrer");
+				h.Press(Plugin.Sk.Continue);
+				string[] v = { "900", "-250.25", "1100", "-90", "0", "180" };
+				for (int i = 0; i < 6; i++)
+					h.Type("txtVal" + (i + 1), v[i]);
+				h.Press(Plugin.Sk.Continue);
+				h.Enter(); // Enter saves on the last screen
+				AssertFrame(new[] { 900, -250.25, 1100, -90, 0, 180 }, "BASE_DATA[9]", h);
+				Assert.Equal("#TCP", h.Get("BASE_TYPE[9]"));
+				Assert.Equal("Deburrer", h.Get("BASE_NAME[9,]").Trim('"', ' '));
+				Assert.Contains("LogFixedTool: 9, 900.000, -250.250, 1100.000", Logbook(h));
+				Assert.True(h.Measurement.IsClosed);
+			}
+		}
+
 		/// <summary>
 		/// The fixed tool FT: BASE_DATA[5], type #TCP.
 		/// </summary>
@@ -160,6 +311,15 @@ namespace Tests
 		}
 
 		private static readonly double[][] Known4 = { new double[] { 0, 0, 0 }, new double[] { 400, 0, 0 }, new double[] { 0, 300, 0 }, new double[] { 200, 100, 150 } };
+
+		/// <summary>
+		/// The error screen: message, current and limit value as far as shown.
+		/// </summary>
+		private static string ErrorShown(Harness h)
+		{
+			return string.Join(" ", new[] { "lblErrorMsg", "lblCurrentValue", "lblLimitValue" }
+				.SelectMany(n => h.All().Where(c => c.Name == n && c.Visible)).Select(c => c.Text));
+		}
 
 		private static string Logbook(Harness h)
 		{
