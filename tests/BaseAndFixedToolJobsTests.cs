@@ -109,6 +109,38 @@ namespace Tests
 			}
 		}
 
+		// The base and value screens keep the operator until the input is right: a base number
+		// above MAX_BASE, a name another base has and a value that is no number are refused with
+		// their messages; Cancel then leaves the controller as it was.
+		[Fact]
+		public void BaseNumEntryRefusesBadNumberNameAndValueAndCancelKeepsTheBase()
+		{
+			using (Harness h = new Harness("32"))
+			{
+				string before = h.Get("BASE_DATA[4]");
+				h.Type("txtItem1Index", "33");
+				h.Press(Plugin.Sk.Continue);
+				Assert.Contains("ErrorRangeOverflow: LabelBaseNum, 1, 32", Said(h));
+				Assert.Equal("LabelToDoBaseNumToChange", ToDo(h));
+				h.Type("txtItem1Index", "4");
+				h.Type("txtName", "table");
+				h.Press(Plugin.Sk.Continue);
+				Assert.Contains("ErrorNameExists: table", Said(h));
+				Assert.Equal("LabelToDoBaseNumToChange", ToDo(h));
+				Assert.Equal("Table", h.Get("BASE_NAME[1,]").Trim('"', ' '));
+				h.Type("txtName", "Jig");
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtVal2", "-");
+				h.Press(Plugin.Sk.Continue);
+				Assert.Contains("ErrorOnlyDigits", Said(h));
+				Assert.Equal("LabelToDoBaseNumeric", ToDo(h));
+				h.Press(Plugin.Sk.Cancel);
+				Assert.True(h.Measurement.IsClosed);
+				Assert.Equal(before, h.Get("BASE_DATA[4]"));
+				Assert.DoesNotContain("Jig", h.Get("BASE_NAME[4,]"));
+			}
+		}
+
 		// Base indirect: four points of known base coordinates, typed and touched; the fitted base is saved.
 		[Fact]
 		public void BaseIndirectSavesTheFittedFrame()
@@ -283,6 +315,76 @@ namespace Tests
 			}
 		}
 
+		// Workpiece direct: a third point in line with the first two is refused and logged as a
+		// workpiece angle error; measured again off the line, the workpiece comes out right.
+		[Fact]
+		public void WorkpieceDirectRefusesPointsInALine()
+		{
+			double[] w = { 50, -80, 240, 20, -30, 175 };
+			double[] ori = { 0, 0, 0, 0, 20, 180 };
+			using (Harness h = FixedToolHarness("40"))
+			{
+				h.Type("txtName", "Housing");
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "5");
+				h.Press(Plugin.Sk.Continue);
+				foreach (double[] p in new[] { new double[] { 0, 0, 0 }, new double[] { 250, 0, 0 }, new double[] { 500, 5, 0 } })
+				{
+					MeasureAt(h, TcpModePose(w, p, ori));
+					h.Press(Plugin.Sk.Continue);
+				}
+				Assert.StartsWith("LabelErrorPointsInALine 0.57", ErrorShown(h));
+				Assert.Contains("MSR 18 LogWorkpieceAngleError", Logbook(h));
+				h.Press(Plugin.Sk.Back);
+				MeasureAt(h, TcpModePose(w, new double[] { 60, 180, 0 }, ori));
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(w, "TOOL_DATA[1]", h);
+			}
+		}
+
+		// Workpiece indirect: a fit above MaxError is refused and logged as a measure error of the
+		// workpiece; nothing is saved.
+		[Fact]
+		public void WorkpieceIndirectRefusesAFitAboveMaxError()
+		{
+			double[] w = { -30, 120, 310, 100, 15, -160 };
+			using (Harness h = FixedToolHarness("41"))
+			{
+				string before = h.Get("TOOL_DATA[1]");
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "5");
+				h.Press(Plugin.Sk.Continue);
+				for (int i = 0; i < 4; i++)
+				{
+					MeasureAt(h, TcpModePose(w, Known4[i], new double[] { 0, 0, 0, 0, 30, 170 }));
+					TypeXyz(h, i < 3 ? Known4[i] : new double[] { 200, 100, 170 });
+					h.Press(Plugin.Sk.Continue);
+				}
+				Assert.Equal("LabelMeasureError 14.592 5.000", ErrorShown(h));
+				Assert.Contains("MSR 19 LogToolMeasureError", Logbook(h));
+				h.Press(Plugin.Sk.Cancel);
+				Assert.Equal(before, h.Get("TOOL_DATA[1]"));
+			}
+		}
+
+		// Fixed tool on an external kinematic: a number above the six kinematics is refused, and
+		// so is kinematic 1, whose machine has no root point (not measured).
+		[Fact]
+		public void FixedToolOnExternalKinematicRefusesUnknownAndUncalibratedMachines()
+		{
+			using (Harness h = new Harness("43"))
+			{
+				h.Type("txtItem1Index", "7");
+				h.Press(Plugin.Sk.Continue);
+				Assert.Contains("ErrorRangeOverflow", Said(h));
+				h.Type("txtItem1Index", "1");
+				h.Press(Plugin.Sk.Continue);
+				Assert.Contains("ErrorMachineNotCal", Said(h));
+				Assert.Equal("LabelToDoRefExtKinNum", ToDo(h));
+			}
+		}
+
 		/// <summary>
 		/// The fixed tool FT: BASE_DATA[5], type #TCP.
 		/// </summary>
@@ -319,6 +421,16 @@ namespace Tests
 		{
 			return string.Join(" ", new[] { "lblErrorMsg", "lblCurrentValue", "lblLimitValue" }
 				.SelectMany(n => h.All().Where(c => c.Name == n && c.Visible)).Select(c => c.Text));
+		}
+
+		private static string ToDo(Harness h)
+		{
+			return h.Find("lblToDo").Text;
+		}
+
+		private static string Said(Harness h)
+		{
+			return string.Join("\n", h.Messages);
 		}
 
 		private static string Logbook(Harness h)

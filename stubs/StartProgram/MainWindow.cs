@@ -102,7 +102,8 @@ namespace StartProgram
 			model.Commands.Changed += delegate { OnUi(ShowButtonStates); };
 			model.Messages.Changed += delegate { OnUi(ShowMessages); };
 			model.LogBook.Changed += delegate { OnUi(ShowLogBook); };
-			Start(key);
+			// The pages show the value labels only of boxes that are visible when they are built.
+			Shown += delegate { Start(key); };
 			// The plug-in sets its parameter key and size also on focus changes, without an event.
 			refresh.Tick += delegate { ShowPlugInState(); };
 			refresh.Start();
@@ -177,7 +178,11 @@ namespace StartProgram
 		private void Start(string key)
 		{
 			status.Text = "Menu key " + key;
+			// The panel shows the plug-in's area before it starts the job (see the Shown handler).
+			measurement.Visible = true;
 			Run(delegate { measurement.Show(new object[] { key }); });
+			// The job names its bar before Show opens the plug-in again.
+			ShowSoftKeyBar();
 		}
 
 		private void Press(SoftKey key)
