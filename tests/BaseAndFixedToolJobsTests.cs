@@ -22,8 +22,7 @@ namespace Tests
 				h.Press(Plugin.Sk.Continue); // reference tool 1
 				foreach (double[] p in new[] { new double[] { 0, 0, 0 }, new double[] { 300, 0, 0 }, new double[] { 100, 200, 0 } })
 				{
-					h.SetVar("$POS_ACT", Pose(Mul(b, new[] { p[0], p[1], p[2], 0, 0, 0 })));
-					h.Press(Plugin.Sk.MeasurePoint);
+					MeasureAt(h, Mul(b, new[] { p[0], p[1], p[2], 0, 0, 0 }));
 					h.Press(Plugin.Sk.Continue);
 				}
 				h.Press(Plugin.Sk.Save);
@@ -69,6 +68,30 @@ namespace Tests
 			}
 		}
 
+		// Base indirect: four points of known base coordinates, typed and touched; the fitted base is saved.
+		[Fact]
+		public void BaseIndirectSavesTheFittedFrame()
+		{
+			double[] b = { 1200, 300, -50, -45, 5, 170 };
+			using (Harness h = new Harness("31"))
+			{
+				h.Type("txtItem1Index", "3");
+				h.Type("txtName", "Fixture");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				foreach (double[] p in Known4)
+				{
+					MeasureAt(h, Mul(b, new[] { p[0], p[1], p[2], 0, 0, 0 }));
+					TypeXyz(h, p);
+					h.Press(Plugin.Sk.Continue);
+				}
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(b, "BASE_DATA[3]", h);
+				Assert.Equal("#BASE", h.Get("BASE_TYPE[3]"));
+				Assert.Contains("LogBaseIndirect: 3, 1200.000, 300.000, -50.000, -45.000, 5.000, 170.000", Logbook(h));
+			}
+		}
+
 		// Base indirect: typed points too close to each other, four points in a line and a fit
 		// above MaxError are refused with their error screens; the corrected fourth point fits.
 		[Fact]
@@ -109,6 +132,27 @@ namespace Tests
 			}
 		}
 
+		// Base numeric entry: the typed frame is saved as typed.
+		[Fact]
+		public void BaseNumEntrySavesTheTypedFrame()
+		{
+			using (Harness h = new Harness("32"))
+			{
+				h.Type("txtItem1Index", "4");
+				h.Type("txtName", "Jig");
+				h.Press(Plugin.Sk.Continue);
+				string[] v = { "10.5", "-20", "30", "90", "-45", "1.25" };
+				for (int i = 0; i < 6; i++)
+					h.Type("txtVal" + (i + 1), v[i]);
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(new[] { 10.5, -20, 30, 90, -45, 1.25 }, "BASE_DATA[4]", h);
+				Assert.Equal("Jig", h.Get("BASE_NAME[4,]").Trim('"', ' '));
+				Assert.Equal("#BASE", h.Get("BASE_TYPE[4]"));
+				Assert.Contains("LogBaseNumEntry: 4, 10.500", Logbook(h));
+			}
+		}
+
 		// The base and value screens keep the operator until the input is right: a base number
 		// above MAX_BASE, a name another base has and a value that is no number are refused with
 		// their messages; Cancel then leaves the controller as it was.
@@ -141,51 +185,6 @@ namespace Tests
 			}
 		}
 
-		// Base indirect: four points of known base coordinates, typed and touched; the fitted base is saved.
-		[Fact]
-		public void BaseIndirectSavesTheFittedFrame()
-		{
-			double[] b = { 1200, 300, -50, -45, 5, 170 };
-			using (Harness h = new Harness("31"))
-			{
-				h.Type("txtItem1Index", "3");
-				h.Type("txtName", "Fixture");
-				h.Press(Plugin.Sk.Continue);
-				h.Press(Plugin.Sk.Continue);
-				foreach (double[] p in Known4)
-				{
-					MeasureAt(h, Mul(b, new[] { p[0], p[1], p[2], 0, 0, 0 }));
-					TypeXyz(h, p);
-					h.Press(Plugin.Sk.Continue);
-				}
-				h.Press(Plugin.Sk.Save);
-				AssertFrame(b, "BASE_DATA[3]", h);
-				Assert.Equal("#BASE", h.Get("BASE_TYPE[3]"));
-				Assert.Contains("LogBaseIndirect: 3, 1200.000, 300.000, -50.000, -45.000, 5.000, 170.000", Logbook(h));
-			}
-		}
-
-		// Base numeric entry: the typed frame is saved as typed.
-		[Fact]
-		public void BaseNumEntrySavesTheTypedFrame()
-		{
-			using (Harness h = new Harness("32"))
-			{
-				h.Type("txtItem1Index", "4");
-				h.Type("txtName", "Jig");
-				h.Press(Plugin.Sk.Continue);
-				string[] v = { "10.5", "-20", "30", "90", "-45", "1.25" };
-				for (int i = 0; i < 6; i++)
-					h.Type("txtVal" + (i + 1), v[i]);
-				h.Press(Plugin.Sk.Continue);
-				h.Press(Plugin.Sk.Save);
-				AssertFrame(new[] { 10.5, -20, 30, 90, -45, 1.25 }, "BASE_DATA[4]", h);
-				Assert.Equal("Jig", h.Get("BASE_NAME[4,]").Trim('"', ' '));
-				Assert.Equal("#BASE", h.Get("BASE_TYPE[4]"));
-				Assert.Contains("LogBaseNumEntry: 4, 10.500", Logbook(h));
-			}
-		}
-
 		// Workpiece direct: the robot holds the workpiece, its origin, X axis and XY plane are
 		// brought to the fixed tool's TCP; the workpiece frame (in the flange) is saved as a #TCP tool.
 		[Fact]
@@ -210,108 +209,6 @@ namespace Tests
 				Assert.Equal("#TCP", h.Get("TOOL_TYPE[4]"));
 				Assert.Equal("Housing", h.Get("TOOL_NAME[4,]").Trim('"', ' '));
 				Assert.Contains("MSR 18 LogWorkpiece: LabelWorkpieceNum, 4, 50.000, -80.000, 240.000, 20.000, -30.000, 175.000", Logbook(h));
-			}
-		}
-
-		// Workpiece indirect: four points of known workpiece coordinates brought to the fixed TCP;
-		// the fitted workpiece frame is saved as a #TCP tool.
-		[Fact]
-		public void WorkpieceIndirectSavesTheFittedWorkpiece()
-		{
-			double[] w = { -30, 120, 310, 100, 15, -160 };
-			using (Harness h = FixedToolHarness("41"))
-			{
-				h.Type("txtItem1Index", "6");
-				h.Type("txtName", "Panel");
-				h.Press(Plugin.Sk.Continue);
-				h.Type("txtItem1Index", "5");
-				h.Press(Plugin.Sk.Continue);
-				for (int i = 0; i < 4; i++)
-				{
-					MeasureAt(h, TcpModePose(w, Known4[i], new double[] { 0, 0, 0, -20 * i, 30, 170 }));
-					TypeXyz(h, Known4[i]);
-					h.Press(Plugin.Sk.Continue);
-				}
-				h.Press(Plugin.Sk.Save);
-				AssertFrame(w, "TOOL_DATA[6]", h);
-				Assert.Equal("#TCP", h.Get("TOOL_TYPE[6]"));
-				Assert.Contains("MSR 19 LogWorkpiece: LabelWorkpieceNum, 6, -30.000, 120.000, 310.000", Logbook(h));
-			}
-		}
-
-		// Fixed tool 6D, working direction X: its TCP touched with reference tool 1, then the
-		// flange set against its axes; saved into BASE_DATA[n] with type #TCP.
-		[Fact]
-		public void FixedToolSavesTcpAndOrientationAsTcpBase()
-		{
-			double[] ft = { 1500, -400, 700, 60, -20, 35 };
-			using (Harness h = new Harness("42"))
-			{
-				h.Type("txtItem1Index", "7");
-				h.Type("txtName", "Spindle");
-				h.Press(Plugin.Sk.Continue);
-				h.Press(Plugin.Sk.Continue); // reference tool 1
-				h.Find<ComboBox>("cmbDimension").SelectedIndex = 1; // 6D
-				h.Press(Plugin.Sk.Continue);
-				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 90, 0 });
-				h.Press(Plugin.Sk.Continue);
-				// flange = FT * Ry(90) * Rx(180): the fixed tool's X axis points at the flange (along -Z)
-				MeasureAt(h, Mul(ft, new double[] { -300, 0, 0, 0, 90, 180 }));
-				h.Press(Plugin.Sk.Continue);
-				h.Press(Plugin.Sk.Save);
-				AssertFrame(ft, "BASE_DATA[7]", h);
-				Assert.Equal("#TCP", h.Get("BASE_TYPE[7]"));
-				Assert.Equal("Spindle", h.Get("BASE_NAME[7,]").Trim('"', ' '));
-				Assert.Contains("LogFixedToolWithOptions: 7, 1500.000, -400.000, 700.000, 60.000, -20.000, 35.000", Logbook(h));
-			}
-		}
-
-		// Fixed tool on external kinematic 2 (the turntable, MACHINE_DEF[3]), 5D: measured in the
-		// base on the turntable's flange, saved into its base BASE_DATA[18] with the machine link.
-		[Fact]
-		public void FixedToolOnExternalKinematicSavesTheOffsetWithTheMachineLink()
-		{
-			double[] ft = { 120, -35, 60, 25, -40, 0 }; // 5D X: no turn about the X axis
-			using (Harness h = new Harness("43"))
-			{
-				h.ParamKey(true); // external kinematic 1 -> 2
-				h.Press(Plugin.Sk.Continue);
-				h.Press(Plugin.Sk.Continue); // reference tool 1
-				h.Press(Plugin.Sk.Continue); // 5D, X
-				Assert.StartsWith("{X 1500.0,Y 800.0,Z 400.0", h.Get("$BASE")); // the turntable's flange
-				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 0, 0 });
-				h.Press(Plugin.Sk.Continue);
-				// turned 33 degrees about the working axis, which 5D leaves free
-				MeasureAt(h, Mul(Mul(ft, new double[] { 0, 0, 0, 0, 0, 33 }), new double[] { -300, 0, 0, 0, 90, 180 }));
-				h.Press(Plugin.Sk.Continue);
-				h.Press(Plugin.Sk.Save);
-				AssertFrame(ft, "BASE_DATA[18]", h);
-				Assert.Equal("#TCP", h.Get("BASE_TYPE[18]"));
-				Assert.Equal("3", h.Get("MACHINE_FRAME_DAT[18].MACH_DEF_INDEX"));
-				Assert.Equal("Turntable", h.Get("MACHINE_FRAME_DAT[18].PARENT[]").Trim('"', ' '));
-				Assert.Contains("LogFixedToolExtKin: LabelExtKinNum, 2, 120.000, -35.000, 60.000, 25.000, -40.000, 0.000", Logbook(h));
-			}
-		}
-
-		// Fixed tool numeric entry: the typed frame is saved into BASE_DATA[n] with type #TCP.
-		[Fact]
-		public void FixedToolNumEntrySavesTheTypedFrameAsTcpBase()
-		{
-			using (Harness h = new Harness("44"))
-			{
-				h.Type("txtItem1Index", "9");
-				h.Type("txtName", "Deburrer");
-				h.Press(Plugin.Sk.Continue);
-				string[] v = { "900", "-250.25", "1100", "-90", "0", "180" };
-				for (int i = 0; i < 6; i++)
-					h.Type("txtVal" + (i + 1), v[i]);
-				h.Press(Plugin.Sk.Continue);
-				h.Enter(); // Enter saves on the last screen
-				AssertFrame(new[] { 900, -250.25, 1100, -90, 0, 180 }, "BASE_DATA[9]", h);
-				Assert.Equal("#TCP", h.Get("BASE_TYPE[9]"));
-				Assert.Equal("Deburrer", h.Get("BASE_NAME[9,]").Trim('"', ' '));
-				Assert.Contains("LogFixedTool: 9, 900.000, -250.250, 1100.000", Logbook(h));
-				Assert.True(h.Measurement.IsClosed);
 			}
 		}
 
@@ -343,6 +240,32 @@ namespace Tests
 			}
 		}
 
+		// Workpiece indirect: four points of known workpiece coordinates brought to the fixed TCP;
+		// the fitted workpiece frame is saved as a #TCP tool.
+		[Fact]
+		public void WorkpieceIndirectSavesTheFittedWorkpiece()
+		{
+			double[] w = { -30, 120, 310, 100, 15, -160 };
+			using (Harness h = FixedToolHarness("41"))
+			{
+				h.Type("txtItem1Index", "6");
+				h.Type("txtName", "Panel");
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "5");
+				h.Press(Plugin.Sk.Continue);
+				for (int i = 0; i < 4; i++)
+				{
+					MeasureAt(h, TcpModePose(w, Known4[i], new double[] { 0, 0, 0, -20 * i, 30, 170 }));
+					TypeXyz(h, Known4[i]);
+					h.Press(Plugin.Sk.Continue);
+				}
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(w, "TOOL_DATA[6]", h);
+				Assert.Equal("#TCP", h.Get("TOOL_TYPE[6]"));
+				Assert.Contains("MSR 19 LogWorkpiece: LabelWorkpieceNum, 6, -30.000, 120.000, 310.000", Logbook(h));
+			}
+		}
+
 		// Workpiece indirect: a fit above MaxError is refused and logged as a measure error of the
 		// workpiece; nothing is saved.
 		[Fact]
@@ -368,6 +291,91 @@ namespace Tests
 			}
 		}
 
+		// Fixed tool 6D, working direction X: its TCP touched with reference tool 1, then the
+		// flange set against its axes; saved into BASE_DATA[n] with type #TCP.
+		[Fact]
+		public void FixedToolSavesTcpAndOrientationAsTcpBase()
+		{
+			double[] ft = { 1500, -400, 700, 60, -20, 35 };
+			using (Harness h = new Harness("42"))
+			{
+				h.Type("txtItem1Index", "7");
+				h.Type("txtName", "Spindle");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // reference tool 1
+				h.Find<ComboBox>("cmbDimension").SelectedIndex = 1; // 6D
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 90, 0 });
+				h.Press(Plugin.Sk.Continue);
+				// flange = FT * Ry(90) * Rx(180): the fixed tool's X axis points at the flange (along -Z)
+				MeasureAt(h, Mul(ft, new double[] { -300, 0, 0, 0, 90, 180 }));
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(ft, "BASE_DATA[7]", h);
+				Assert.Equal("#TCP", h.Get("BASE_TYPE[7]"));
+				Assert.Equal("Spindle", h.Get("BASE_NAME[7,]").Trim('"', ' '));
+				Assert.Contains("LogFixedToolWithOptions: 7, 1500.000, -400.000, 700.000, 60.000, -20.000, 35.000", Logbook(h));
+			}
+		}
+
+		// The poses are read in the frames the measure screens set: the workpiece jobs read the
+		// flange against the fixed tool's base, the fixed tool job its TCP with the reference tool
+		// in the world and then the bare flange.
+		[Fact]
+		public void MeasureScreensSetTheToolAndBaseThePosesAreReadIn()
+		{
+			using (Harness h = FixedToolHarness("40"))
+			{
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "5");
+				h.Press(Plugin.Sk.Continue);
+				Assert.Equal(NullFrame, h.Get("$TOOL"));
+				Assert.Equal(h.Get("BASE_DATA[5]"), h.Get("$BASE"));
+			}
+			using (Harness h = new Harness("42"))
+			{
+				h.Type("txtName", "Spindle");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				Assert.Equal(h.Get("TOOL_DATA[1]"), h.Get("$TOOL"));
+				Assert.Equal(NullFrame, h.Get("$BASE"));
+				MeasureAt(h, new double[] { 1000, 0, 500, 0, 0, 0 });
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, new double[] { 900, 0, 500, 0, 90, 180 });
+				Assert.Equal(NullFrame, h.Get("$TOOL"));
+				Assert.Equal("-1", h.Get("$ACT_TOOL"));
+			}
+		}
+
+		// Fixed tool on external kinematic 2 (the turntable, MACHINE_DEF[3]), 5D: measured in the
+		// base on the turntable's flange, saved into its base BASE_DATA[18] with the machine link.
+		[Fact]
+		public void FixedToolOnExternalKinematicSavesTheOffsetWithTheMachineLink()
+		{
+			double[] ft = { 120, -35, 60, 25, -40, 0 }; // 5D X: no turn about the X axis
+			using (Harness h = new Harness("43"))
+			{
+				h.ParamKey(true); // external kinematic 1 -> 2
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // reference tool 1
+				h.Press(Plugin.Sk.Continue); // 5D, X
+				Assert.StartsWith("{X 1500.0,Y 800.0,Z 400.0", h.Get("$BASE")); // the turntable's flange
+				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 0, 0 });
+				h.Press(Plugin.Sk.Continue);
+				// turned 33 degrees about the working axis, which 5D leaves free
+				MeasureAt(h, Mul(Mul(ft, new double[] { 0, 0, 0, 0, 0, 33 }), new double[] { -300, 0, 0, 0, 90, 180 }));
+				Assert.Equal(NullFrame, h.Get("$TOOL")); // the bare flange is read
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(ft, "BASE_DATA[18]", h);
+				Assert.Equal("#TCP", h.Get("BASE_TYPE[18]"));
+				Assert.Equal("3", h.Get("MACHINE_FRAME_DAT[18].MACH_DEF_INDEX"));
+				Assert.Equal("Turntable", h.Get("MACHINE_FRAME_DAT[18].PARENT[]").Trim('"', ' '));
+				Assert.Contains("LogFixedToolExtKin: LabelExtKinNum, 2, 120.000, -35.000, 60.000, 25.000, -40.000, 0.000", Logbook(h));
+			}
+		}
+
 		// Fixed tool on an external kinematic: a number above the six kinematics is refused, and
 		// so is kinematic 1, whose machine has no root point (not measured).
 		[Fact]
@@ -382,6 +390,28 @@ namespace Tests
 				h.Press(Plugin.Sk.Continue);
 				Assert.Contains("ErrorMachineNotCal", Said(h));
 				Assert.Equal("LabelToDoRefExtKinNum", ToDo(h));
+			}
+		}
+
+		// Fixed tool numeric entry: the typed frame is saved into BASE_DATA[n] with type #TCP.
+		[Fact]
+		public void FixedToolNumEntrySavesTheTypedFrameAsTcpBase()
+		{
+			using (Harness h = new Harness("44"))
+			{
+				h.Type("txtItem1Index", "9");
+				h.Type("txtName", "Deburrer");
+				h.Press(Plugin.Sk.Continue);
+				string[] v = { "900", "-250.25", "1100", "-90", "0", "180" };
+				for (int i = 0; i < 6; i++)
+					h.Type("txtVal" + (i + 1), v[i]);
+				h.Press(Plugin.Sk.Continue);
+				h.Enter(); // Enter saves on the last screen
+				AssertFrame(new[] { 900, -250.25, 1100, -90, 0, 180 }, "BASE_DATA[9]", h);
+				Assert.Equal("#TCP", h.Get("BASE_TYPE[9]"));
+				Assert.Equal("Deburrer", h.Get("BASE_NAME[9,]").Trim('"', ' '));
+				Assert.Contains("LogFixedTool: 9, 900.000, -250.250, 1100.000", Logbook(h));
+				Assert.True(h.Measurement.IsClosed);
 			}
 		}
 
@@ -411,6 +441,8 @@ namespace Tests
 			double[] f = Mul(new[] { FT[0], FT[1], FT[2], flangeOri[3], flangeOri[4], flangeOri[5] }, Inv(new[] { wp[0], wp[1], wp[2], 0, 0, 0 }));
 			return Mul(Inv(f), FT);
 		}
+
+		private const string NullFrame = "{X 0.0,Y 0.0,Z 0.0,A 0.0,B 0.0,C 0.0}";
 
 		private static readonly double[][] Known4 = { new double[] { 0, 0, 0 }, new double[] { 400, 0, 0 }, new double[] { 0, 300, 0 }, new double[] { 200, 100, 150 } };
 
@@ -503,11 +535,11 @@ namespace Tests
 			return string.Format(CultureInfo.InvariantCulture, "{{X {0},Y {1},Z {2},A {3},B {4},C {5}}}", f[0], f[1], f[2], f[3], f[4], f[5]);
 		}
 
-		private static void AssertFrame(double[] expected, string name, Harness h, double tol = 1e-3)
+		private static void AssertFrame(double[] expected, string name, Harness h)
 		{
 			string[] keys = { "X", "Y", "Z", "A", "B", "C" };
 			for (int i = 0; i < 6; i++)
-				Assert.True(Math.Abs(expected[i] - h.Double(name + "." + keys[i])) < tol, name + " " + h.Get(name) + " expected " + Pose(expected));
+				Assert.True(Math.Abs(expected[i] - h.Double(name + "." + keys[i])) < 1e-3, name + " " + h.Get(name) + " expected " + Pose(expected));
 		}
 	}
 }
