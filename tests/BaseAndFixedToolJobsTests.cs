@@ -34,9 +34,10 @@ namespace Tests
 			}
 		}
 
-		// Base 3-point: a point nearer than BaseMinDist and a third point on the X axis line are
-		// refused with their error screens (the angle error logged); after Back and measuring
-		// again the points already taken still give the right base.
+		// Base 3-point: a point taken with another reference tool must be taken again; a point
+		// nearer than BaseMinDist and a third point on the X axis line are refused with their
+		// error screens (the angle error logged); after Back and measuring again the points
+		// already taken still give the right base.
 		[Fact]
 		public void Base3PointRefusesTooCloseAndInLinePointsAndRecovers()
 		{
@@ -47,6 +48,12 @@ namespace Tests
 				h.Type("txtName", "Pallet");
 				h.Press(Plugin.Sk.Continue);
 				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, Mul(b, new double[] { 0, 0, 0, 0, 0, 0 }));
+				h.Press(Plugin.Sk.Back);
+				h.Type("txtItem1Index", "2");
+				h.Press(Plugin.Sk.Continue);
+				Assert.False(h.ButtonEnabled("CONTINUE_MEASURE"));
+				Assert.Equal(h.Get("TOOL_DATA[2]"), h.Get("$TOOL"));
 				MeasureAt(h, Mul(b, new double[] { 0, 0, 0, 0, 0, 0 }));
 				h.Press(Plugin.Sk.Continue);
 				MeasureAt(h, Mul(b, new double[] { 30, 0, 0, 0, 0, 0 }));
