@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using BelneVel.Measurement;
 using Xunit;
 using Plugin = BelneVel.Measurement.Measurement;
@@ -17,6 +18,7 @@ namespace Tests
 	{
 		/// <summary>A tool with its X axis pointing down and its Y along world -Y: Rx(180)*Ry(-90).</summary>
 		private static readonly double[,] XDown = { { 0, 0, -1 }, { 0, -1, 0 }, { -1, 0, 0 } };
+		private static readonly double[,] ZDown = { { 1, 0, 0 }, { 0, -1, 0 }, { 0, 0, -1 } };
 
 		[Fact]
 		public void Key21ToolXYZRefSavesTheToolPointThatTouchesTheReferenceTip()
@@ -71,6 +73,35 @@ namespace Tests
 				h.Enter();
 				AssertTool(h, 1, "XYZABC", new double[] { 12.5, -3, 185 }.Concat(abc).ToArray());
 				Assert.Contains(h.Log, e => e.Key == LanguageKey.LOG_TOOL_ABCW && e.Parameters[0] == "1");
+			}
+		}
+
+		[Fact]
+		public void Key23ToolABCWorldOffersZWhenTheControllerHasItAndSavesTheToolWhoseZAxisPointsDown()
+		{
+			const string option = @"SOFTWARE\LANDALIA Roboter GmbH\LANDALIA BOF\OCX Control's\Tool";
+			double[] abc = { -35, 15, 50 };
+			// the tool in world is ZDown (Z down, X along world X), so the flange is ZDown * T^T
+			double[] flange = Abc(Mul(ZDown, Transpose(Rot(abc[0], abc[1], abc[2]))));
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(option))
+				key.SetValue("DirectionZ", "1");
+			try
+			{
+				using (Harness h = new Harness("23"))
+				{
+					ChooseTool(h, 1);
+					h.Press(Plugin.Sk.Continue);
+					((ComboBox)h.Find("cmbDimension")).SelectedIndex = 1;
+					((ComboBox)h.Find("cmbWorkingDirection")).SelectedIndex = 1;
+					h.Press(Plugin.Sk.Continue);
+					Measure(h, new double[] { 700, 100, 600 }, flange[0], flange[1], flange[2]);
+					h.Press(Plugin.Sk.Save);
+					AssertTool(h, 1, "XYZABC", new double[] { 12.5, -3, 185 }.Concat(abc).ToArray());
+				}
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\LANDALIA Roboter GmbH\LANDALIA BOF");
 			}
 		}
 
