@@ -344,10 +344,10 @@ namespace BelneVel.Measurement.Methods.MethodLinearTrack.States
                     return new StateErrorMaxAngle(measCtrl, measuredData);
                 }
 
-                if(measuredData.bTrackDirCorrect)
+                if(!measuredData.bTrackDirCorrect)
                 {
-                    // When the track direction is flagged, the old axis direction is inverted: 1
-                    // becomes -1, and any other value becomes 1.
+                    // When the track direction is marked wrong (minus), the old axis direction is
+                    // inverted: 1 becomes -1, and any other value becomes 1.
                     measuredData.nAxisDir = (measuredData.nOldAxisDir==1) ? -1 : 1;
                 }
                 else

@@ -46,10 +46,12 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 		/// </summary>
 		private string KRC_R1 = "KRC:\\R1\\";
 		/// <summary>
-		/// Upper case, because it must match paths after ToUpper for the Replace in
-		/// CleanDatFileList to work.
+		/// The controller's program folder; where the environment variable KRC_ROOT_DIR names the
+		/// folder of the drive KRC:\ (as for KRCFileContent), its subfolder R1. CleanDatFileList
+		/// compares it upper-cased, as the paths found are.
 		/// </summary>
-		private string C_KRC_ROBOTER_KRC_R1 = "C:\\KRC\\ROBOTER\\KRC\\R1\\";
+		private string C_KRC_ROBOTER_KRC_R1 = Environment.GetEnvironmentVariable("KRC_ROOT_DIR") == null ? "C:\\KRC\\ROBOTER\\KRC\\R1\\"
+			: Path.Combine(Environment.GetEnvironmentVariable("KRC_ROOT_DIR"), "R1") + Path.DirectorySeparatorChar;
 		private string DotDatExtension = ".DAT";
         /// <summary>
         /// Collects FDAT entries from every file processed and is never cleared, so later files can
@@ -327,9 +329,9 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 		#region ROBOT SPECIFIC
 
 		/// <summary>
-		/// Recursive depth-first walk. .DAT files directly in the root are not collected, only
-		/// those in its subfolders. An error in any folder ends that branch and keeps what was
-		/// already found.
+		/// Recursive depth-first walk. Files directly in the root are not collected, only those in
+		/// its subfolders, all of them: CleanDatFileList keeps the .DAT ones, whatever the case of
+		/// the extension. An error in any folder ends that branch and keeps what was already found.
 		/// </summary>
 		private void GetDatFiles(string RootDir)
 		{
@@ -338,7 +340,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 				string[] folders = Directory.GetDirectories(RootDir);
 				foreach(string folder in folders)
 				{
-					string[] files = Directory.GetFiles(folder, "*" + DotDatExtension);
+					string[] files = Directory.GetFiles(folder);
 					foreach(string file in files)
 					{
 						DatFiles.Add(file.ToUpper());
@@ -377,7 +379,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 
 					if(datfile.EndsWith(DotDatExtension))
 					{
-						datfile = datfile.Replace(C_KRC_ROBOTER_KRC_R1, KRC_R1);
+						datfile = datfile.Replace(C_KRC_ROBOTER_KRC_R1.ToUpper(), KRC_R1);
 						DatFiles[i] = datfile;
 						i++;
 						continue;
@@ -475,8 +477,8 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
                     }
                     else
                     {
-					    // Replaces the first character with X, so FDAT_A2 becomes XDAT_A2, in line
-					    // with the X added to E6POS names in ParseE6POSInfo.
+					    // Replaces the first character with X, so FP1 becomes XP1, the name of the
+					    // point's E6POS in ParseE6POSInfo.
 					    KRLPointName = "X" + FDatName.Substring(1,FDatName.Length-1);
                     }
 					// get rid of FDAT[] contents to simplify parsing at this point
@@ -672,9 +674,9 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
                     }
                     else
                     {
-					    // Matches the X prefix that ParseFDatInfo builds for non-MELLETOR names,
-					    // so the IsBaseWorld lookup can match.
-					    KRLName = "X" + line.Substring(0,nEquals).Trim(); // KRL inserts "X"
+					    // KRL names the point's E6POS XP1 and its FDAT FP1; ParseFDatInfo turns
+					    // FP1 into XP1, so the IsBaseWorld lookup matches the name as declared.
+					    KRLName = line.Substring(0,nEquals).Trim();
                     }
 					line = line.Remove(0,nEquals + 1).Trim();
 				}
