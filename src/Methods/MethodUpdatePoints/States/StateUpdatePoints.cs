@@ -319,8 +319,10 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 
 			} // end finally
 
-			// Runs after the finally, for completed, cancelled and aborted runs alike.
-			SetPageDataUpdateComplete();
+			// Runs after the finally, for completed, cancelled and aborted runs alike, on the UI
+			// thread: there it follows the Cancel bar that the method sets after queuing this
+			// worker, so a quick run's Close bar is not overwritten.
+			measCtrl.BeginInvoke(new System.Windows.Forms.MethodInvoker(SetPageDataUpdateComplete));
 		}
 
 		#endregion
