@@ -12,8 +12,8 @@ namespace Tests
 {
 	/// <summary>
 	/// External machine (keys 50 to 53) and linear track (54, 55) with the point update. Without the
-	/// registry options the plug-in runs EK-only: machine index 2 is the turntable $EX_KIN.ET2,
-	/// MACHINE_DEF[3], whose bases are BASE_DATA[17 + 1].
+	/// registry options the plug-in runs EK-only: index 1 is the linear track $EX_KIN.ET1, index 2
+	/// the turntable $EX_KIN.ET2, that is MACHINE_DEF[3], with BASE_DATA[2 + 16] for a base on it.
 	/// </summary>
 	public class MachineAndTrackJobsTests
 	{
@@ -41,7 +41,7 @@ namespace Tests
 		{
 			using (Harness h = new Harness("50"))
 			{
-				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // index 1, the track
 				Assert.Equal("ErrorExtMachRootNotPossibleForErsysOrNone", h.Messages.Last().Key);
 				Assert.Equal(LanguageKey.TODO_EXTKIN_NUM, h.Find("lblToDo").Text);
 				StartRootMeasurement(h);
@@ -56,6 +56,26 @@ namespace Tests
 				Assert.Equal(LanguageKey.LOG_MACHINE_MEASURE_ERROR, Assert.Single(h.Log).Key);
 				Assert.Equal(1500, h.Double("MACHINE_DEF[3].ROOT.X"));
 			}
+		}
+
+		[Fact]
+		public void Key50WithRobotToRobotFitsTheRootWithTheReferenceTool()
+		{
+			WithRobotToRobot(h =>
+			{
+				h.Show("50");
+				h.ParamKey(true);
+				h.ParamKey(true); // machine 3, the turntable
+				h.Press(Plugin.Sk.Continue);
+				h.Type("txtItem1Index", "2"); // reference tool 2, measuring tool 1
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue);
+				foreach (double angle in new double[] { 0, 90, 180, 270 })
+					TouchRefPt(h, angle, 0);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(Root, "MACHINE_DEF[3].ROOT", h);
+				Assert.Equal(LanguageKey.LOG_EXTMACH_ROOT, Assert.Single(h.Log).Key);
+			});
 		}
 
 		[Fact]
@@ -118,28 +138,18 @@ namespace Tests
 		[Fact]
 		public void Key52WithRobotToRobotRefusesAMachineOfAnotherControllerWithoutFrameOnRobot()
 		{
-			RegistryKey options = Registry.LocalMachine.CreateSubKey(@"Software\LANDALIA Roboter GmbH\Options\Tool");
-			options.SetValue("Robot-to-Robot", "1");
-			try
+			WithRobotToRobot(h =>
 			{
-				using (Harness h = new Harness())
-				{
-					h.SetVar("MACHINE_DEF[4]", "{NAME[] \"Partner\",COOP_KRC_INDEX 2,ROOT {X 3000.0},MECH_TYPE #ROBOT}");
-					h.Show("52");
-					Assert.False(h.Measurement.IsEKOnly);
-					h.Press(Plugin.Sk.Continue);
-					h.ParamKey(true);
-					h.ParamKey(true);
-					h.ParamKey(true);
-					h.Press(Plugin.Sk.Continue);
-					Assert.Equal("ErrorOptionNotEnabled", h.Messages.Last().Key);
-					Assert.Equal(LanguageKey.TODO_REF_MACHINE_NUM, h.Find("lblToDo").Text);
-				}
-			}
-			finally
-			{
-				options.DeleteValue("Robot-to-Robot");
-			}
+				h.SetVar("MACHINE_DEF[4]", "{NAME[] \"Partner\",COOP_KRC_INDEX 2,ROOT {X 3000.0},MECH_TYPE #ROBOT}");
+				h.Show("52");
+				h.Press(Plugin.Sk.Continue);
+				h.ParamKey(true);
+				h.ParamKey(true);
+				h.ParamKey(true); // machine 4
+				h.Press(Plugin.Sk.Continue);
+				Assert.Equal("ErrorOptionNotEnabled", h.Messages.Last().Key);
+				Assert.Equal(LanguageKey.TODO_REF_MACHINE_NUM, h.Find("lblToDo").Text);
+			});
 		}
 
 		[Fact]
@@ -169,7 +179,7 @@ namespace Tests
 				{
 					string dat = WriteProgram(h);
 					h.Press(Plugin.Sk.Continue);
-					h.Press(Plugin.Sk.Continue);
+					h.Press(Plugin.Sk.Continue); // direction plus: right
 					MeasureTrack(h, 1.5, 0, 400, 800);
 					h.Press(Plugin.Sk.Save);
 					AnswerDialog(h, 0);
@@ -208,7 +218,7 @@ namespace Tests
 			using (Harness h = new Harness("54"))
 			{
 				h.Press(Plugin.Sk.Continue);
-				h.ParamKey(false);
+				h.ParamKey(false); // minus: the direction is wrong
 				h.Press(Plugin.Sk.Continue);
 				MeasureTrack(h, 1.5, 0, 400, 800);
 				h.Press(Plugin.Sk.Save);
@@ -244,6 +254,28 @@ namespace Tests
 				{
 					Environment.SetEnvironmentVariable("KRC_ROOT_DIR", null);
 				}
+			}
+		}
+
+		/// <summary>
+		/// Runs body on a harness started with the Robot-to-Robot option (not EK-only), which is
+		/// removed again afterwards.
+		/// </summary>
+		private static void WithRobotToRobot(Action<Harness> body)
+		{
+			RegistryKey options = Registry.LocalMachine.CreateSubKey(@"Software\LANDALIA Roboter GmbH\Options\Tool");
+			options.SetValue("Robot-to-Robot", "1");
+			try
+			{
+				using (Harness h = new Harness())
+				{
+					Assert.False(h.Measurement.IsEKOnly);
+					body(h);
+				}
+			}
+			finally
+			{
+				options.DeleteValue("Robot-to-Robot");
 			}
 		}
 

@@ -268,8 +268,21 @@ namespace StartProgram
 			{
 				int index = i;
 				if (dialog.Answers[i].Length > 0)
-					answers.Controls.Add(NewButton(dialog.Answers[i], delegate { Run(delegate { dialog.AnswerWith(index); }); ShowAnswers(); }));
+					answers.Controls.Add(NewButton(dialog.Answers[i], delegate { Run(delegate { dialog.AnswerWith(index); }); ShowAnswers(); FocusPlugIn(); }));
 			}
+		}
+
+		/// <summary>
+		/// As the panel does after a dialog answer: the focus goes back to the plug-in's page on show.
+		/// </summary>
+		private void FocusPlugIn()
+		{
+			foreach (Control page in measurement.Controls)
+				if (page.Visible)
+				{
+					page.Focus();
+					return;
+				}
 		}
 
 		private void ShowLogBook()
