@@ -66,14 +66,29 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Key10RefusesAnUndefinedTool()
+		public void Key10RefusesAnUndefinedToolBaseOrMachine()
 		{
-			using (Harness h = new Harness("10"))
+			using (Harness h = new Harness())
 			{
+				// base 5 is on external kinematic 3, whose machine has no mechanics
+				h.SetVar("BASE_TYPE[5]", "#BASE");
+				h.SetVar("MACHINE_FRAME_DAT[5].MACH_DEF_INDEX", "4");
+				h.SetVar("MACHINE_DEF[4].MECH_TYPE", "#NONE");
+				h.Show("10");
 				h.Type("txtToolIndex", "3");
 				Softkey(h, Plugin.Sk.OK);
-
 				Assert.Equal("ErrorToolNotDefined", h.Messages.Last().Key);
+
+				h.Type("txtToolIndex", "1");
+				h.Type("txtBaseIndex", "4");
+				Softkey(h, Plugin.Sk.OK);
+				Assert.Equal("ErrorBaseNotDefined", h.Messages.Last().Key);
+
+				h.Type("txtBaseIndex", "5");
+				Softkey(h, Plugin.Sk.OK);
+				Assert.Equal("ErrorExtKinNotDefined", h.Messages.Last().Key);
+				Assert.Equal("3", h.Messages.Last().Parameters[0]);
+
 				Assert.Equal("1", h.Get("$ACT_TOOL"));
 				Assert.Empty(h.Log);
 				Assert.False(h.Measurement.IsClosed);
