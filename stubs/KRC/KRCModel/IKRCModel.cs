@@ -5,7 +5,6 @@ using System;
 using BelneVel.KRCModel.Commands;
 using BelneVel.KRCModel.LogBook;
 using BelneVel.KRCModel.Messages;
-using BelneVel.KRCModel.Res;
 
 namespace BelneVel.KRCModel
 {

@@ -1,6 +1,6 @@
 // Stands in for the controller model's language service (the text database of the panel).
 // Written for this project because the real one can't be had here.
-namespace BelneVel.KRCModel.Res
+namespace BelneVel.KRCModel
 {
 	/// <summary>
 	/// Looks up texts by module and key. This stand-in has no text database, so every lookup

@@ -4,7 +4,6 @@ using System;
 using BelneVel.KRCModel.Commands;
 using BelneVel.KRCModel.LogBook;
 using BelneVel.KRCModel.Messages;
-using BelneVel.KRCModel.Res;
 using BelneVel.KRCModel.Robot;
 
 namespace BelneVel.KRCModel
