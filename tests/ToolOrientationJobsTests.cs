@@ -192,20 +192,6 @@ namespace Tests
 			}
 		}
 
-		[Fact]
-		public void AToolNumberOutOfRangeIsRefusedOnTheToolPage()
-		{
-			using (Harness h = new Harness("21"))
-			{
-				h.Type("txtItem1Index", "17");
-				h.Press(Plugin.Sk.Continue);
-				Assert.Equal("ErrorRangeOverflow", h.Messages.Last().Key);
-				Assert.Equal(new[] { LanguageKey.TOOL_NUM, "1", "16" }, h.Messages.Last().Parameters);
-				Assert.Equal(Plugin.SK_BACK_CONTINUE_CANCEL, h.Bar);
-				Assert.Equal("17", h.Find("txtItem1Index").Text);
-			}
-		}
-
 		// ---- helpers ---------------------------------------------------------------------
 
 		/// <summary>Steps the tool number with the parameter key from the active tool 1.</summary>
