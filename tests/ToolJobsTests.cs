@@ -284,6 +284,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Key24ForVWSetsTheSavedToolAgainWhenItIsTheActiveOne()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Measurement.UnitTest_SetCustomerVW();
+				h.Show("24");
+				Softkey(h, Plugin.Sk.Continue);
+				h.Type("txtVal3", "190");
+				Softkey(h, Plugin.Sk.Continue);
+				Softkey(h, Plugin.Sk.Save);
+
+				Assert.Equal(185 + 5, h.Double("TOOL_DATA[1].Z"));
+				Assert.Equal(h.Get("TOOL_DATA[1]"), h.Get("$TOOL"));
+				Assert.Equal("1", h.Log.Single(l => l.Id == 1).Parameters[0]);
+			}
+		}
+
+		[Fact]
 		public void Key25SavesTheLoadWithTheDefaultsFilledIn()
 		{
 			using (Harness h = new Harness("25"))
