@@ -1,9 +1,9 @@
-using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using Plugin = BelneVel.Measurement.Measurement;
+using static Tests.Poses;
 
 namespace Tests
 {
@@ -430,7 +430,7 @@ namespace Tests
 		private static Harness FixedToolHarness(string key)
 		{
 			Harness h = new Harness();
-			h.SetVar("BASE_DATA[5]", Pose(FT));
+			h.SetVar("BASE_DATA[5]", Krl(FT));
 			h.SetVar("BASE_TYPE[5]", "#TCP");
 			h.SetVar("BASE_NAME[5,]", "\"Glue nozzle\"");
 			h.Show(key);
@@ -479,7 +479,7 @@ namespace Tests
 
 		private static void MeasureAt(Harness h, double[] pose)
 		{
-			h.SetVar("$POS_ACT", Pose(pose));
+			h.SetVar("$POS_ACT", Krl(pose));
 			h.Press(Plugin.Sk.MeasurePoint);
 		}
 
@@ -487,66 +487,6 @@ namespace Tests
 		{
 			for (int i = 0; i < 3; i++)
 				h.Type("txtVal" + (i + 1), p[i].ToString(CultureInfo.InvariantCulture));
-		}
-
-		// ---- frames as {X,Y,Z,A,B,C}, R = Rz(A)*Ry(B)*Rx(C), mapping child to parent ----
-
-		private static double[,] Rot(double[] f)
-		{
-			double a = f[3] * Math.PI / 180, b = f[4] * Math.PI / 180, c = f[5] * Math.PI / 180;
-			double ca = Math.Cos(a), sa = Math.Sin(a), cb = Math.Cos(b), sb = Math.Sin(b), cc = Math.Cos(c), sc = Math.Sin(c);
-			return new[,] { { ca * cb, ca * sb * sc - sa * cc, ca * sb * cc + sa * sc },
-				{ sa * cb, sa * sb * sc + ca * cc, sa * sb * cc - ca * sc }, { -sb, cb * sc, cb * cc } };
-		}
-
-		private static double[] Frame(double[,] r, double[] p)
-		{
-			double d = 180 / Math.PI;
-			return new[] { p[0], p[1], p[2], Math.Atan2(r[1, 0], r[0, 0]) * d,
-				Math.Atan2(-r[2, 0], Math.Sqrt(r[0, 0] * r[0, 0] + r[1, 0] * r[1, 0])) * d, Math.Atan2(r[2, 1], r[2, 2]) * d };
-		}
-
-		/// <summary>f * g</summary>
-		private static double[] Mul(double[] f, double[] g)
-		{
-			double[,] rf = Rot(f), rg = Rot(g), r = new double[3, 3];
-			double[] p = new double[3];
-			for (int i = 0; i < 3; i++)
-			{
-				p[i] = f[i];
-				for (int j = 0; j < 3; j++)
-				{
-					p[i] += rf[i, j] * g[j];
-					for (int k = 0; k < 3; k++)
-						r[i, j] += rf[i, k] * rg[k, j];
-				}
-			}
-			return Frame(r, p);
-		}
-
-		private static double[] Inv(double[] f)
-		{
-			double[,] r = Rot(f), t = new double[3, 3];
-			double[] p = new double[3];
-			for (int i = 0; i < 3; i++)
-				for (int j = 0; j < 3; j++)
-				{
-					t[i, j] = r[j, i];
-					p[i] -= r[j, i] * f[j];
-				}
-			return Frame(t, p);
-		}
-
-		private static string Pose(double[] f)
-		{
-			return string.Format(CultureInfo.InvariantCulture, "{{X {0},Y {1},Z {2},A {3},B {4},C {5}}}", f[0], f[1], f[2], f[3], f[4], f[5]);
-		}
-
-		private static void AssertFrame(double[] expected, string name, Harness h)
-		{
-			string[] keys = { "X", "Y", "Z", "A", "B", "C" };
-			for (int i = 0; i < 6; i++)
-				Assert.True(Math.Abs(expected[i] - h.Double(name + "." + keys[i])) < 1e-3, name + " " + h.Get(name) + " expected " + Pose(expected));
 		}
 	}
 }

@@ -7,6 +7,7 @@ using BelneVel.Measurement;
 using Microsoft.Win32;
 using Xunit;
 using Plugin = BelneVel.Measurement.Measurement;
+using static Tests.Poses;
 
 namespace Tests
 {
@@ -124,7 +125,7 @@ namespace Tests
 				h.ParamKey(true);
 				h.Press(Plugin.Sk.Continue);
 				Assert.Equal("ErrorMachineNotCal", h.Messages.Last().Key);
-				h.SetVar("MACHINE_DEF[3].ROOT", Frame(Root));
+				h.SetVar("MACHINE_DEF[3].ROOT", Krl(Root));
 				h.Press(Plugin.Sk.Continue);
 				h.Press(Plugin.Sk.Continue);
 				MeasureOnFlange(h, new double[] { 0, 0, 0 });
@@ -284,7 +285,7 @@ namespace Tests
 		/// </summary>
 		private static void StartRootMeasurement(Harness h)
 		{
-			h.SetVar("$ET2_TPINFL", Frame(RefPt[0], RefPt[1], RefPt[2], 0, 0, 0));
+			h.SetVar("$ET2_TPINFL", Krl(RefPt[0], RefPt[1], RefPt[2], 0, 0, 0));
 			h.ParamKey(true);
 			h.Press(Plugin.Sk.Continue);
 			h.Press(Plugin.Sk.Continue);
@@ -300,8 +301,8 @@ namespace Tests
 		{
 			double[] onTable = Apply(new double[] { 0, 0, 0, angle, 0, 0 }, RefPt);
 			double[] world = Apply(Root, onTable);
-			h.SetVar("$BASE_C", Frame(onTable[0], onTable[1], onTable[2], angle, 0, 0));
-			h.SetVar("$POS_ACT", Frame(world[0], world[1], world[2] + dz, 0, 90, 0));
+			h.SetVar("$BASE_C", Krl(onTable[0], onTable[1], onTable[2], angle, 0, 0));
+			h.SetVar("$POS_ACT", Krl(world[0], world[1], world[2] + dz, 0, 90, 0));
 			h.Press(Plugin.Sk.MeasurePoint);
 			h.Press(Plugin.Sk.Continue);
 		}
@@ -311,7 +312,7 @@ namespace Tests
 		/// </summary>
 		private static void MeasureOnFlange(Harness h, double[] p)
 		{
-			h.SetVar("$POS_ACT", Frame(p[0], p[1], p[2], 0, 90, 0));
+			h.SetVar("$POS_ACT", Krl(p[0], p[1], p[2], 0, 90, 0));
 			h.Press(Plugin.Sk.MeasurePoint);
 			h.Press(Plugin.Sk.Continue);
 		}
@@ -330,8 +331,8 @@ namespace Tests
 			{
 				double[] root = { 200, -300 + e, 400, tilt, 0, 0 };
 				double[] seen = Apply(root, point.Select((v, i) => v - root[i]).ToArray());
-				h.SetVar("$ROBROOT_C", Frame(root[0], root[1], root[2], 0, 0, 0));
-				h.SetVar("$POS_ACT", Frame(seen[0], seen[1], seen[2], 0, 90, 0));
+				h.SetVar("$ROBROOT_C", Krl(root[0], root[1], root[2], 0, 0, 0));
+				h.SetVar("$POS_ACT", Krl(seen[0], seen[1], seen[2], 0, 90, 0));
 				h.Press(Plugin.Sk.MeasurePoint);
 				h.Press(Plugin.Sk.Continue);
 			}
@@ -339,9 +340,9 @@ namespace Tests
 
 		private static void SetTrack(Harness h)
 		{
-			h.SetVar("$ERSYSROOT", Frame(200, -300, 0, 0, 0, 0));
-			h.SetVar("$ET1_TA1KR", Frame(0, 0, 0, 0, 0, -90));
-			h.SetVar("$ET1_TFLA3", Frame(0, -400, 0, 0, 0, 90));
+			h.SetVar("$ERSYSROOT", Krl(200, -300, 0, 0, 0, 0));
+			h.SetVar("$ET1_TA1KR", Krl(0, 0, 0, 0, 0, -90));
+			h.SetVar("$ET1_TFLA3", Krl(0, -400, 0, 0, 0, 90));
 		}
 
 		/// <summary>
@@ -406,31 +407,6 @@ namespace Tests
 		{
 			for (int i = 0; i < 6; i++)
 				h.Type("txtVal" + (i + 1), v[i].ToString(CultureInfo.InvariantCulture));
-		}
-
-		private static string Frame(params double[] v)
-		{
-			return string.Format(CultureInfo.InvariantCulture, "{{X {0},Y {1},Z {2},A {3},B {4},C {5}}}", v[0], v[1], v[2], v[3], v[4], v[5]);
-		}
-
-		/// <summary>
-		/// The point p given in frame f, in f's parent: R * p + (X, Y, Z), R = Rz(A) * Ry(B) * Rx(C).
-		/// </summary>
-		private static double[] Apply(double[] f, double[] p)
-		{
-			double a = f[3] * Math.PI / 180, b = f[4] * Math.PI / 180, c = f[5] * Math.PI / 180;
-			double[,] r = {
-				{ Math.Cos(a) * Math.Cos(b), Math.Cos(a) * Math.Sin(b) * Math.Sin(c) - Math.Sin(a) * Math.Cos(c), Math.Cos(a) * Math.Sin(b) * Math.Cos(c) + Math.Sin(a) * Math.Sin(c) },
-				{ Math.Sin(a) * Math.Cos(b), Math.Sin(a) * Math.Sin(b) * Math.Sin(c) + Math.Cos(a) * Math.Cos(c), Math.Sin(a) * Math.Sin(b) * Math.Cos(c) - Math.Cos(a) * Math.Sin(c) },
-				{ -Math.Sin(b), Math.Cos(b) * Math.Sin(c), Math.Cos(b) * Math.Cos(c) } };
-			return Enumerable.Range(0, 3).Select(i => f[i] + r[i, 0] * p[0] + r[i, 1] * p[1] + r[i, 2] * p[2]).ToArray();
-		}
-
-		private static void AssertFrame(double[] expected, string name, Harness h)
-		{
-			string[] keys = { "X", "Y", "Z", "A", "B", "C" };
-			for (int i = 0; i < 6; i++)
-				Assert.True(Math.Abs(expected[i] - h.Double(name + "." + keys[i])) < 1e-3, name + " = " + h.Get(name));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,6 +7,7 @@ using BelneVel.Measurement.Pages;
 using BelneVel.PlugIn;
 using Xunit;
 using Plugin = BelneVel.Measurement.Measurement;
+using static Tests.Poses;
 
 namespace Tests
 {
@@ -144,7 +144,7 @@ namespace Tests
 				h.ParamKey(true);
 				h.ParamKey(true);
 				h.Enter();
-				Measure(h, Abc.Select(abc => Flange(Tip, Tool, abc)).ToArray());
+				Measure(h, Abc.Select(abc => Krl(Flange(Tool, Tip, abc))).ToArray());
 				Assert.Equal("0.000", h.Find("txtError").Text);
 				Softkey(h, Plugin.Sk.Save);
 
@@ -162,7 +162,7 @@ namespace Tests
 		{
 			using (Harness h = new Harness("20"))
 			{
-				string[] poses = Abc.Select(abc => Flange(Tip, Tool, abc)).ToArray();
+				string[] poses = Abc.Select(abc => Krl(Flange(Tool, Tip, abc))).ToArray();
 				Softkey(h, Plugin.Sk.Continue);
 				Measure(h, poses);
 				Softkey(h, Plugin.Sk.MeasPoints);
@@ -198,7 +198,7 @@ namespace Tests
 					h.ParamKey(true);
 					h.ParamKey(true);
 					Softkey(h, Plugin.Sk.Continue);
-					Measure(h, Abc.Select(abc => Flange(Tip, Tool, abc)).ToArray());
+					Measure(h, Abc.Select(abc => Krl(Flange(Tool, Tip, abc))).ToArray());
 					// ABC calibration plate is offered on the finish bar of key 26, not of key 20
 					if (next.Sk == Plugin.Sk.ABCCalPlate)
 						h.Press(next.Sk);
@@ -224,12 +224,12 @@ namespace Tests
 
 				h.Type("txtItem1Index", "1");
 				Softkey(h, Plugin.Sk.Continue);
-				Measure(h, Flange(Tip, Tool, Abc[0]), Flange(new[] { 903.0, 150, 400 }, Tool, Abc[0]));
+				Measure(h, Krl(Flange(Tool, Tip, Abc[0])), Krl(Flange(Tool, new[] { 903.0, 150, 400 }, Abc[0])));
 				Assert.Equal("LabelErrorPointsTooClose", h.Find("lblErrorMsg").Text);
 				Assert.False(h.ButtonEnabled("CONTINUE_MEASURE"));
 
 				Softkey(h, Plugin.Sk.Back);
-				Measure(h, Flange(Tip, Tool, Abc[1]));
+				Measure(h, Krl(Flange(Tool, Tip, Abc[1])));
 				Assert.Equal(Plugin.SK_MEASURE_BACK_CONTINUE_CANCEL, h.Bar);
 			}
 		}
@@ -238,9 +238,9 @@ namespace Tests
 		public void Key20RefusesPointsInAPlaneWithoutSolutionOrAboveTheStoredMaxError()
 		{
 			var cases = new[] {
-				new { Error = "LabelErrorPointsInPlane", Poses = new[] { Pose(800, 0, 500, 0, 0, 180), Pose(900, 0, 500, 30, 20, 170), Pose(800, 100, 500, -40, -25, 160), Pose(900, 100, 500, 90, 10, -150) } },
-				new { Error = "LabelErrorNaN", Poses = new[] { Pose(800, 0, 500, 0, 0, 180), Pose(900, 0, 500, 0, 0, 180), Pose(800, 100, 500, 0, 0, 180), Pose(800, 0, 600, 0, 0, 180) } },
-				new { Error = "LabelMeasureError", Poses = Abc.Select((abc, i) => Flange(new[] { Tip[0] + (i == 3 ? 2 : 0), Tip[1], Tip[2] }, Tool, abc)).ToArray() } };
+				new { Error = "LabelErrorPointsInPlane", Poses = new[] { Krl(800, 0, 500, 0, 0, 180), Krl(900, 0, 500, 30, 20, 170), Krl(800, 100, 500, -40, -25, 160), Krl(900, 100, 500, 90, 10, -150) } },
+				new { Error = "LabelErrorNaN", Poses = new[] { Krl(800, 0, 500, 0, 0, 180), Krl(900, 0, 500, 0, 0, 180), Krl(800, 100, 500, 0, 0, 180), Krl(800, 0, 600, 0, 0, 180) } },
+				new { Error = "LabelMeasureError", Poses = Abc.Select((abc, i) => Krl(Flange(Tool, new[] { Tip[0] + (i == 3 ? 2 : 0), Tip[1], Tip[2] }, abc))).ToArray() } };
 			foreach (var c in cases)
 				using (Harness h = new Harness("20"))
 				{
@@ -344,35 +344,6 @@ namespace Tests
 				Softkey(h, Plugin.Sk.MeasurePoint);
 				Softkey(h, Plugin.Sk.Continue);
 			}
-		}
-
-		/// <summary>
-		/// The flange pose with orientation abc whose tool point (flange coordinates) lies on tip.
-		/// </summary>
-		private static string Flange(double[] tip, double[] tool, double[] abc)
-		{
-			double[,] r = Rotation(abc[0], abc[1], abc[2]);
-			double[] p = new double[3];
-			for (int i = 0; i < 3; i++)
-				p[i] = tip[i] - (r[i, 0] * tool[0] + r[i, 1] * tool[1] + r[i, 2] * tool[2]);
-			return Pose(p[0], p[1], p[2], abc[0], abc[1], abc[2]);
-		}
-
-		private static string Pose(params double[] v)
-		{
-			return string.Format(CultureInfo.InvariantCulture, "{{X {0},Y {1},Z {2},A {3},B {4},C {5}}}", v[0], v[1], v[2], v[3], v[4], v[5]);
-		}
-
-		/// <summary>
-		/// R = Rz(a) Ry(b) Rx(c), degrees.
-		/// </summary>
-		private static double[,] Rotation(double a, double b, double c)
-		{
-			double d = Math.PI / 180, ca = Math.Cos(a * d), sa = Math.Sin(a * d), cb = Math.Cos(b * d), sb = Math.Sin(b * d), cc = Math.Cos(c * d), sc = Math.Sin(c * d);
-			return new[,] {
-				{ ca * cb, ca * sb * sc - sa * cc, ca * sb * cc + sa * sc },
-				{ sa * cb, sa * sb * sc + ca * cc, sa * sb * cc - ca * sc },
-				{ -sb, cb * sc, cb * cc } };
 		}
 	}
 }

@@ -1,11 +1,10 @@
-using System;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using BelneVel.Measurement;
 using Xunit;
 using Plugin = BelneVel.Measurement.Measurement;
+using static Tests.Poses;
 
 namespace Tests
 {
@@ -206,8 +205,7 @@ namespace Tests
 		/// <summary>The robot stands at the pose; Measure, then Continue.</summary>
 		private static void Measure(Harness h, double[] xyz, double a, double b, double c)
 		{
-			h.SetVar("$POS_ACT", string.Format(CultureInfo.InvariantCulture,
-				"{{X {0},Y {1},Z {2},A {3},B {4},C {5}}}", xyz[0], xyz[1], xyz[2], a, b, c));
+			h.SetVar("$POS_ACT", Krl(xyz[0], xyz[1], xyz[2], a, b, c));
 			h.Press(Plugin.Sk.MeasurePoint);
 			h.Press(Plugin.Sk.Continue);
 		}
@@ -216,21 +214,6 @@ namespace Tests
 		{
 			for (int i = 0; i < expected.Length; i++)
 				Assert.Equal(expected[i], h.Double("TOOL_DATA[" + n + "]." + members[i]), 3);
-		}
-
-		/// <summary>Flange position with rotation (a, b, c) that puts the tool point on the world point.</summary>
-		private static double[] Flange(double[] tool, double[] world, double a, double b, double c)
-		{
-			double[] rt = Mul(Rot(a, b, c), tool);
-			return new[] { world[0] - rt[0], world[1] - rt[1], world[2] - rt[2] };
-		}
-
-		private static double[,] Rot(double a, double b, double c)
-		{
-			double d = Math.PI / 180, ca = Math.Cos(a * d), sa = Math.Sin(a * d), cb = Math.Cos(b * d),
-				sb = Math.Sin(b * d), cc = Math.Cos(c * d), sc = Math.Sin(c * d);
-			return new[,] { { ca * cb, ca * sb * sc - sa * cc, ca * sb * cc + sa * sc },
-				{ sa * cb, sa * sb * sc + ca * cc, sa * sb * cc - ca * sc }, { -sb, cb * sc, cb * cc } };
 		}
 
 		/// <summary>Column j of r, scaled by f: an axis of the tool in flange coordinates.</summary>
@@ -242,35 +225,6 @@ namespace Tests
 		private static double[] Add(double[] u, double[] v)
 		{
 			return new[] { u[0] + v[0], u[1] + v[1], u[2] + v[2] };
-		}
-
-		private static double[,] Mul(double[,] p, double[,] q)
-		{
-			double[,] m = new double[3, 3];
-			for (int i = 0; i < 9; i++)
-				m[i / 3, i % 3] = p[i / 3, 0] * q[0, i % 3] + p[i / 3, 1] * q[1, i % 3] + p[i / 3, 2] * q[2, i % 3];
-			return m;
-		}
-
-		private static double[,] Transpose(double[,] r)
-		{
-			double[,] m = new double[3, 3];
-			for (int i = 0; i < 9; i++)
-				m[i / 3, i % 3] = r[i % 3, i / 3];
-			return m;
-		}
-
-		/// <summary>A, B, C of a rotation (B not +-90).</summary>
-		private static double[] Abc(double[,] r)
-		{
-			double d = 180 / Math.PI;
-			return new[] { Math.Atan2(r[1, 0], r[0, 0]) * d, Math.Atan2(-r[2, 0], Math.Sqrt(r[0, 0] * r[0, 0] + r[1, 0] * r[1, 0])) * d,
-				Math.Atan2(r[2, 1], r[2, 2]) * d };
-		}
-
-		private static double[] Mul(double[,] r, double[] v)
-		{
-			return Enumerable.Range(0, 3).Select(i => r[i, 0] * v[0] + r[i, 1] * v[1] + r[i, 2] * v[2]).ToArray();
 		}
 	}
 }
