@@ -384,19 +384,18 @@ namespace BelneVel.Measurement.Methods.MethodToolABC2P.States
 				return null;
 			}
 
-			// reference point in world, taken with the tool point in pose 1
-			double[] adRef = FlangeToWorld(measuredData.frMeasured[0], adToolPoint);
-			// reference point in flange coordinates of pose 2 (on +X) and pose 3 (in XY plane)
-			double[] adOnXAxis = WorldToFlange(measuredData.frMeasured[1], adRef);
-			double[] adInXYPlane = WorldToFlange(measuredData.frMeasured[2], adRef);
-
 			GlobalFuncs funcObject = new GlobalFuncs();
 			FrameWrapper toolFrame = new FrameWrapper();
-			// The 1-based points go into indices 1 to 3; slot 0 stays null.
+			// reference point in world, taken with the tool point in pose 1
+			PointWrapper refPoint = new CFrameWrapper(FlangeToWorld(measuredData.frMeasured[0], adToolPoint)).GetPointWrapper();
+			// The 1-based points go into indices 1 to 3; slot 0 stays null. Slots 2 and 3 hold the
+			// reference point in flange coordinates of pose 2 (on +X) and pose 3 (in XY plane).
 			PointWrapper[] flangePoints = new PointWrapper[4];
 			flangePoints[1] = new CFrameWrapper(adToolPoint).GetPointWrapper();
-			flangePoints[2] = new CFrameWrapper(adOnXAxis).GetPointWrapper();
-			flangePoints[3] = new CFrameWrapper(adInXYPlane).GetPointWrapper();
+			flangePoints[2] = new PointWrapper();
+			flangePoints[3] = new PointWrapper();
+			funcObject.Calc3DToolByReferencePoint(refPoint, measuredData.frMeasured[1].GetFrameWrapper(), flangePoints[2]);
+			funcObject.Calc3DToolByReferencePoint(refPoint, measuredData.frMeasured[2].GetFrameWrapper(), flangePoints[3]);
 
 			// A true result means the three points lie (nearly) in a line, so the XY plane is not
 			// defined.
@@ -475,32 +474,6 @@ namespace BelneVel.Measurement.Methods.MethodToolABC2P.States
 				for (int j = 0; j < 3; j++)
 				{
 					adResult[i] += adRot[i, j] * adPoint[j];
-				}
-			}
-			return adResult;
-		}
-
-		/// <summary>
-		/// point given in world to flange coordinates: R^T * (point - p)
-		/// </summary>
-		/// <param name="frFlange">flange pose in world</param>
-		/// <param name="adPoint">point in world coordinates</param>
-		/// <returns>point in flange coordinates</returns>
-		private static double[] WorldToFlange(CFrameWrapper frFlange, double[] adPoint)
-		{
-			double[,] adRot = GetRotation(frFlange);
-			double[] adDiff = new double[3];
-			double[] adResult = new double[3];
-			for (int i = 0; i < 3; i++)
-			{
-				adDiff[i] = adPoint[i] - frFlange.dFrValue[i];
-			}
-			for (int i = 0; i < 3; i++)
-			{
-				adResult[i] = 0.0;
-				for (int j = 0; j < 3; j++)
-				{
-					adResult[i] += adRot[j, i] * adDiff[j];
 				}
 			}
 			return adResult;
