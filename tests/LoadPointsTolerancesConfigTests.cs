@@ -291,6 +291,10 @@ namespace Tests
 				ComboBox config = h.Find<ComboBox>("cmbToolConfig");
 				config.Select();
 				config.SelectedIndex = 1;
+				string advTool = h.Get("ADV_TOOL[1]");
+				h.Enter(); // the method ignores Enter
+				Assert.Equal(advTool, h.Get("ADV_TOOL[1]"));
+				Assert.Empty(h.Log);
 				h.Find("txtToolIndex").Select();
 				h.ParamKey(true);
 				Assert.Equal((int)Msg.ErrorSaveChanges, h.Dialog.Id);

@@ -45,6 +45,7 @@ namespace StartProgram
 		private readonly TextBox variable = new TextBox();
 		private readonly Label variableValue = new Label();
 		private readonly TextBox menuKey = new TextBox();
+		private readonly ComboBox userGroup = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 		private readonly Timer refresh = new Timer { Interval = 250 };
 
 		public MainWindow(string key)
@@ -89,17 +90,22 @@ namespace StartProgram
 			side.Controls.Add(new Label { Text = "Menu key", AutoSize = true });
 			menuKey.Text = key;
 			side.Controls.Add(Row(menuKey, NewButton("Start", delegate { Start(menuKey.Text); })));
+			side.Controls.Add(new Label { Text = "User group (the plug-in reads it when a menu key starts)", AutoSize = true });
+			userGroup.DataSource = Enum.GetValues(typeof(KRCModelUserMode));
+			side.Controls.Add(userGroup);
 
 			Controls.Add(left);
 			Controls.Add(side);
 
 			robot = StandInRobot.Load();
 			model = new StandInModel(robot);
+			userGroup.SelectedIndexChanged += delegate { model.UserMode = (KRCModelUserMode)userGroup.SelectedItem; };
 			plugInArea.Controls.Add(measurement);
 			measurement.Connect(model);
 			measurement.SoftKeyBarChanged += delegate { OnUi(ShowSoftKeyBar); };
-			// A method names its bar before Show reopens a closed plug-in, so the bar is shown again then.
-			measurement.ShowCalled += delegate { OnUi(ShowSoftKeyBar); };
+			// A method names its bar before Show reopens a closed plug-in, so the bar is shown again then,
+			// with the menu key that Show was given (a finish softkey may start the next method).
+			measurement.ShowCalled += delegate { OnUi(delegate { status.Text = "Menu key " + measurement.MenuKey; ShowSoftKeyBar(); }); };
 			measurement.Closed += delegate { OnUi(ShowClosed); };
 			model.Commands.Changed += delegate { OnUi(ShowButtonStates); };
 			model.Messages.Changed += delegate { OnUi(ShowMessages); };

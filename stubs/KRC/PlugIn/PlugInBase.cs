@@ -55,6 +55,7 @@ namespace BelneVel.PlugIn
 		private string softKeyBarName = "";
 		private Size preferedSize;
 		private bool isClosed;
+		private string menuKey = "";
 
 		public PlugInBase() : this(DispMode.Normal, CmdBarMode.DEFAULT)
 		{
@@ -96,6 +97,14 @@ namespace BelneVel.PlugIn
 		public CmdBarMode CommandBarMode
 		{
 			get { return commandBarMode; }
+		}
+
+		/// <summary>
+		/// The menu key the last Show was given, "" without one.
+		/// </summary>
+		public string MenuKey
+		{
+			get { return menuKey; }
 		}
 
 		/// <summary>
@@ -145,11 +154,12 @@ namespace BelneVel.PlugIn
 		}
 
 		/// <summary>
-		/// The Enter key of the panel.
+		/// The Enter key of the panel, delivered through the control's key handling: a plug-in may
+		/// take Return in ProcessDialogKey; an unhandled Return becomes OnAccept.
 		/// </summary>
 		public void Accept()
 		{
-			OnAccept();
+			ProcessDialogKey(Keys.Return);
 		}
 
 		/// <summary>
@@ -170,6 +180,7 @@ namespace BelneVel.PlugIn
 		public virtual void Show(object[] parameter)
 		{
 			isClosed = false;
+			menuKey = parameter != null && parameter.Length > 0 ? Convert.ToString(parameter[0]) : "";
 			Visible = true;
 			EventHandler handler = ShowCalled;
 			if (handler != null)
@@ -226,6 +237,19 @@ namespace BelneVel.PlugIn
 
 		protected virtual void OnAccept()
 		{
+		}
+
+		/// <summary>
+		/// Return, not taken by the plug-in, is the panel's Enter.
+		/// </summary>
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			if (keyData == Keys.Return)
+			{
+				OnAccept();
+				return true;
+			}
+			return base.ProcessDialogKey(keyData);
 		}
 
 		/// <summary>
