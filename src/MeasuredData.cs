@@ -642,8 +642,8 @@ namespace BelneVel.Measurement
 		}
 
 		/// <summary>
-		/// Writes the linear track: $ET1_TFLA3, $ET1_TA1KR from dNewET1_TA1KR and, when the measure
-		/// step worked out an axis direction nAxisDir that differs from the one read, $AXIS_DIR[7].
+		/// Writes the linear track: $ET1_TFLA3, $ET1_TA1KR from dNewET1_TA1KR and, when the axis
+		/// direction nAxisDir differs from the one read, $AXIS_DIR[7].
 		/// </summary>
 		/// <param name="strData">frame literal of $ET1_TFLA3, without the FRAME: prefix</param>
 		/// <returns>false, after a message, if the controller refused a write</returns>
@@ -660,8 +660,11 @@ namespace BelneVel.Measurement
 				Measurement.Robot.KRLVariables[KRLStrings.ET1_TA1KR].RawValue =
 					BuildLiteral(FramePrefix.WithoutFramePrefix, astrFrameKeys, dNewET1_TA1KR, 0, FRAME_VALUES);
 
-				// 0 means no direction was worked out (numerical entry): $AXIS_DIR[7] stays
-				if (nAxisDir != 0 && nAxisDir != nOldAxisDir)
+				// The numerical entry works out no direction (0): the answer of its direction step
+				// is applied here as the measure step of the measured track does (minus inverts).
+				if (nAxisDir == 0)
+					nAxisDir = bTrackDirCorrect ? nOldAxisDir : (nOldAxisDir == 1) ? -1 : 1;
+				if (nAxisDir != nOldAxisDir)
 				{
 					Measurement.Robot.KRLVariables[KRLStrings.AXIS_DIR7].RawValue = nAxisDir;
 				}

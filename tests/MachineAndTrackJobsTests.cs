@@ -178,7 +178,7 @@ namespace Tests
 			{
 				try
 				{
-					string dat = WriteProgram(h);
+					string[] dats = WriteProgram(h);
 					h.Press(Plugin.Sk.Continue);
 					h.Press(Plugin.Sk.Continue); // direction plus: right
 					MeasureTrack(h, 1.5, 0, 400, 800);
@@ -187,7 +187,7 @@ namespace Tests
 					AssertFrame(new double[] { 0, -400, 0, 0, 1.5, 90 }, "$ET1_TFLA3", h);
 					Assert.Equal(1, h.Double("$AXIS_DIR[7]"));
 					Assert.Equal(LanguageKey.LOG_LINEAR_TRACK, Assert.Single(h.Log).Key);
-					AssertProgramUpdated(h, dat, 1.5);
+					AssertProgramUpdated(h, dats, 1.5);
 				}
 				finally
 				{
@@ -231,15 +231,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Key55SavesTheTypedTrackAndRewritesTheWorldPointsOfThePrograms()
+		public void Key55SavesTheTypedTrackWithMinusDirectionAndRewritesTheWorldPointsOfThePrograms()
 		{
 			using (Harness h = new Harness())
 			{
 				try
 				{
-					string dat = WriteProgram(h);
+					string[] dats = WriteProgram(h);
 					SetTrack(h);
 					h.Show("55");
+					h.ParamKey(false); // minus: the direction is wrong
 					h.Press(Plugin.Sk.Continue);
 					Assert.Equal(90, double.Parse(h.Find("txtVal6").Text, CultureInfo.InvariantCulture));
 					TypeValues(h, new double[] { 0, -400, 0, 0, 1.5, 90 });
@@ -247,9 +248,9 @@ namespace Tests
 					h.Press(Plugin.Sk.Save);
 					AnswerDialog(h, 0);
 					AssertFrame(new double[] { 0, -400, 0, 0, 1.5, 90 }, "$ET1_TFLA3", h);
-					Assert.Equal(1, h.Double("$AXIS_DIR[7]"));
+					Assert.Equal(-1, h.Double("$AXIS_DIR[7]"));
 					Assert.Equal(LanguageKey.LOG_LINEAR_TRACK, Assert.Single(h.Log).Key);
-					AssertProgramUpdated(h, dat, 1.5);
+					AssertProgramUpdated(h, dats, 1.5);
 				}
 				finally
 				{
@@ -345,22 +346,29 @@ namespace Tests
 			h.SetVar("$ET1_TFLA3", Krl(0, -400, 0, 0, 0, 90));
 		}
 
+		private const string WorldPoint = "{X 1200.0,Y 100.0,Z 300.0,A 10.0,B 20.0,C 30.0,S 2,T 10,E1 400.0,E2 15.5,E3 0.0,E4 0.0,E5 -7.25,E6 42.0}";
+		private const string BasePoint = "{X 50.0,Y 60.0,Z 70.0,A 0.0,B 0.0,C 0.0,S 2,T 10,E1 400.0,E2 0.0,E3 0.0,E4 0.0,E5 0.0,E6 0.0}";
+
 		/// <summary>
-		/// A program in the controller's folder, which KRC_ROOT_DIR puts below the harness's settings
-		/// folder: XP1 taught in world, XP2 in base 1.
+		/// Two programs in the controller's folder, which KRC_ROOT_DIR puts below the harness's
+		/// settings folder, each with its own XP1 and XP2: in track.dat XP1 is taught in world and
+		/// XP2 in base 1, in handle.dat the other way round.
 		/// </summary>
-		private static string WriteProgram(Harness h)
+		private static string[] WriteProgram(Harness h)
 		{
 			Environment.SetEnvironmentVariable("KRC_ROOT_DIR", h.ConfigDir);
-			string dat = Path.Combine(h.ConfigDir, "R1", "Program", "track.dat");
-			Directory.CreateDirectory(Path.GetDirectoryName(dat));
-			File.WriteAllLines(dat, new[] { "DEFDAT TRACK",
-				"DECL E6POS XP1={X 1200.0,Y 100.0,Z 300.0,A 10.0,B 20.0,C 30.0,S 2,T 10,E1 400.0,E2 0.0,E3 0.0,E4 0.0,E5 0.0,E6 0.0}",
-				"DECL FDAT FP1={TOOL_NO 1,BASE_NO 0,IPO_FRAME #BASE,POINT2[] \" \"}",
-				"DECL E6POS XP2={X 50.0,Y 60.0,Z 70.0,A 0.0,B 0.0,C 0.0,S 2,T 10,E1 400.0,E2 0.0,E3 0.0,E4 0.0,E5 0.0,E6 0.0}",
-				"DECL FDAT FP2={TOOL_NO 1,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \" \"}",
-				"ENDDAT" });
-			return dat;
+			string[] dats = { Path.Combine(h.ConfigDir, "R1", "Program", "track.dat"), Path.Combine(h.ConfigDir, "R1", "Cell", "handle.dat") };
+			for (int world = 1; world <= 2; world++)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(dats[world - 1]));
+				File.WriteAllLines(dats[world - 1], new[] { "DEFDAT " + Path.GetFileNameWithoutExtension(dats[world - 1]),
+					"DECL E6POS XP1=" + (world == 1 ? WorldPoint : BasePoint),
+					"DECL FDAT FP1={TOOL_NO 1,BASE_NO " + (world == 1 ? 0 : 1) + ",IPO_FRAME #BASE,POINT2[] \" \"}",
+					"DECL E6POS XP2=" + (world == 2 ? WorldPoint : BasePoint),
+					"DECL FDAT FP2={TOOL_NO 1,BASE_NO " + (world == 2 ? 0 : 1) + ",IPO_FRAME #BASE,POINT2[] \" \"}",
+					"ENDDAT" });
+			}
+			return dats;
 		}
 
 		/// <summary>
@@ -378,11 +386,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Waits for the point update to end, then expects XP1 (at E1 400, robot root (200, 100, 400))
-		/// as the robot really stood with the old track, turned by Rz(-tilt) about the root; XP2 as
-		/// it was. Close ends the job.
+		/// Waits for the point update to end, then expects each file's world point (at E1 400, robot
+		/// root (200, 100, 400)) as the robot really stood with the old track, turned by Rz(-tilt)
+		/// about the root, with its E1 to E6; its base point as it was. Close ends the job.
 		/// </summary>
-		private static void AssertProgramUpdated(Harness h, string dat, double tilt)
+		private static void AssertProgramUpdated(Harness h, string[] dats, double tilt)
 		{
 			for (int i = 0; i < 200 && h.Bar != Plugin.SK_CLOSE; i++)
 			{
@@ -390,15 +398,19 @@ namespace Tests
 				System.Threading.Thread.Sleep(25);
 			}
 			Assert.Equal(Plugin.SK_CLOSE, h.Bar);
-			string[] lines = File.ReadAllLines(dat);
-			var p1 = lines[1].Substring(lines[1].IndexOf('{') + 1).TrimEnd('}').Split(',').Select(v => v.Split(' '))
-				.ToDictionary(v => v[0], v => double.Parse(v[1], CultureInfo.InvariantCulture));
 			double[] moved = Apply(new double[] { 200, 100, 400, -tilt, 0, 0 }, new double[] { 1000, 0, -100 });
-			double[] expected = { moved[0], moved[1], moved[2], 10 - tilt, 20, 30, 400 };
-			string[] keys = { "X", "Y", "Z", "A", "B", "C", "E1" };
-			for (int i = 0; i < keys.Length; i++)
-				Assert.True(Math.Abs(expected[i] - p1[keys[i]]) < 1e-3, lines[1]);
-			Assert.Equal("DECL E6POS XP2={X 50.0,Y 60.0,Z 70.0,A 0.0,B 0.0,C 0.0,S 2,T 10,E1 400.0,E2 0.0,E3 0.0,E4 0.0,E5 0.0,E6 0.0}", lines[3]);
+			double[] expected = { moved[0], moved[1], moved[2], 10 - tilt, 20, 30, 400, 15.5, 0, 0, -7.25, 42 };
+			string[] keys = { "X", "Y", "Z", "A", "B", "C", "E1", "E2", "E3", "E4", "E5", "E6" };
+			for (int world = 1; world <= 2; world++)
+			{
+				string[] lines = File.ReadAllLines(dats[world - 1]);
+				string line = lines[2 * world - 1];
+				var p = line.Substring(line.IndexOf('{') + 1).TrimEnd('}').Split(',').Select(v => v.Split(' '))
+					.ToDictionary(v => v[0], v => double.Parse(v[1], CultureInfo.InvariantCulture));
+				for (int i = 0; i < keys.Length; i++)
+					Assert.True(Math.Abs(expected[i] - p[keys[i]]) < 1e-3, line);
+				Assert.Equal("DECL E6POS XP" + (3 - world) + "=" + BasePoint, lines[5 - 2 * world]);
+			}
 			h.Press(Plugin.Sk.Cancel);
 			Assert.True(h.Measurement.IsClosed);
 		}

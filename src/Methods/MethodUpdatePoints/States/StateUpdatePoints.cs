@@ -54,8 +54,8 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 			: Path.Combine(Environment.GetEnvironmentVariable("KRC_ROOT_DIR"), "R1") + Path.DirectorySeparatorChar;
 		private string DotDatExtension = ".DAT";
         /// <summary>
-        /// Collects FDAT entries from every file processed and is never cleared, so later files can
-        /// match point names found in earlier ones.
+        /// The FDAT entries of the file being processed: every module has its own XP1/FP1, ...,
+        /// so GetFDATInfo clears it for each file.
         /// </summary>
         public ArrayList FDATList = new ArrayList();
 
@@ -414,6 +414,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
             }
             try
             {
+                FDATList.Clear();
                 for (int i = 0; i < DatFile.Length; i++)
                 {
                     // Only lines that start with DECL followed directly by the type name are
@@ -688,13 +689,13 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 				int nIndex;
 				foreach(string param in E6POSInfo.E6POSKeywords)
 				{
-					// Keywords are searched in order on the shrinking line; a missing keyword, or
-					// a value without a trailing comma, shifts later values down a slot.
+					// Keywords are searched in order on the shrinking line; a missing keyword
+					// shifts later values down a slot. A value ends at ',' or, the last one, at '}'.
 					nIndex = line.IndexOf(param);
 					if(nIndex > -1)
 					{
 						line = line.Remove(0,nIndex + param.Length).Trim();
-						nIndex = line.IndexOf(",");
+						nIndex = line.IndexOfAny(new char[] {',', '}'});
 						if(nIndex > -1)
 						{
 							// Parsed with the current culture, so the value format depends on the
