@@ -47,6 +47,7 @@ namespace StartProgram
 		private readonly TextBox menuKey = new TextBox();
 		private readonly ComboBox userGroup = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 		private readonly Timer refresh = new Timer { Interval = 250 };
+		private string startedKey;
 
 		public MainWindow(string key)
 		{
@@ -104,8 +105,8 @@ namespace StartProgram
 			measurement.Connect(model);
 			measurement.SoftKeyBarChanged += delegate { OnUi(ShowSoftKeyBar); };
 			// A method names its bar before Show reopens a closed plug-in, so the bar is shown again then,
-			// with the menu key that Show was given (a finish softkey may start the next method).
-			measurement.ShowCalled += delegate { OnUi(delegate { status.Text = "Menu key " + measurement.MenuKey; ShowSoftKeyBar(); }); };
+			// with the menu key (a finish softkey may start the next method after the plug-in closed).
+			measurement.ShowCalled += delegate { OnUi(delegate { status.Text = "Menu key " + startedKey; ShowSoftKeyBar(); }); };
 			measurement.Closed += delegate { OnUi(ShowClosed); };
 			model.Commands.Changed += delegate { OnUi(ShowButtonStates); };
 			model.Messages.Changed += delegate { OnUi(ShowMessages); };
@@ -185,6 +186,7 @@ namespace StartProgram
 
 		private void Start(string key)
 		{
+			startedKey = key;
 			status.Text = "Menu key " + key;
 			// The panel shows the plug-in's area before it starts the job (see the Shown handler).
 			measurement.Visible = true;

@@ -55,7 +55,6 @@ namespace BelneVel.PlugIn
 		private string softKeyBarName = "";
 		private Size preferedSize;
 		private bool isClosed;
-		private string menuKey = "";
 
 		public PlugInBase() : this(DispMode.Normal, CmdBarMode.DEFAULT)
 		{
@@ -97,14 +96,6 @@ namespace BelneVel.PlugIn
 		public CmdBarMode CommandBarMode
 		{
 			get { return commandBarMode; }
-		}
-
-		/// <summary>
-		/// The menu key the last Show was given, "" without one.
-		/// </summary>
-		public string MenuKey
-		{
-			get { return menuKey; }
 		}
 
 		/// <summary>
@@ -180,7 +171,6 @@ namespace BelneVel.PlugIn
 		public virtual void Show(object[] parameter)
 		{
 			isClosed = false;
-			menuKey = parameter != null && parameter.Length > 0 ? Convert.ToString(parameter[0]) : "";
 			Visible = true;
 			EventHandler handler = ShowCalled;
 			if (handler != null)
