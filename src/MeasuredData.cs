@@ -662,11 +662,10 @@ namespace BelneVel.Measurement
 
 				// The numerical entry works out no direction (0): the answer of its direction step
 				// is applied here as the measure step of the measured track does (minus inverts).
-				if (nAxisDir == 0)
-					nAxisDir = bTrackDirCorrect ? nOldAxisDir : (nOldAxisDir == 1) ? -1 : 1;
-				if (nAxisDir != nOldAxisDir)
+				int nDir = nAxisDir != 0 ? nAxisDir : bTrackDirCorrect ? nOldAxisDir : (nOldAxisDir == 1) ? -1 : 1;
+				if (nDir != nOldAxisDir)
 				{
-					Measurement.Robot.KRLVariables[KRLStrings.AXIS_DIR7].RawValue = nAxisDir;
+					Measurement.Robot.KRLVariables[KRLStrings.AXIS_DIR7].RawValue = nDir;
 				}
 			}
 			catch (Exception e)

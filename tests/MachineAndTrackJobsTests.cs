@@ -404,12 +404,12 @@ namespace Tests
 			for (int world = 1; world <= 2; world++)
 			{
 				string[] lines = File.ReadAllLines(dats[world - 1]);
-				string line = lines[2 * world - 1];
+				string line = lines.Single(l => l.StartsWith("DECL E6POS XP" + world + "="));
 				var p = line.Substring(line.IndexOf('{') + 1).TrimEnd('}').Split(',').Select(v => v.Split(' '))
 					.ToDictionary(v => v[0], v => double.Parse(v[1], CultureInfo.InvariantCulture));
 				for (int i = 0; i < keys.Length; i++)
 					Assert.True(Math.Abs(expected[i] - p[keys[i]]) < 1e-3, line);
-				Assert.Equal("DECL E6POS XP" + (3 - world) + "=" + BasePoint, lines[5 - 2 * world]);
+				Assert.Contains("DECL E6POS XP" + (3 - world) + "=" + BasePoint, lines);
 			}
 			h.Press(Plugin.Sk.Cancel);
 			Assert.True(h.Measurement.IsClosed);

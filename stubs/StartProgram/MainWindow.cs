@@ -186,8 +186,8 @@ namespace StartProgram
 
 		private void Start(string key)
 		{
+			// The ShowCalled handler shows the key in the status line.
 			startedKey = key;
-			status.Text = "Menu key " + key;
 			// The panel shows the plug-in's area before it starts the job (see the Shown handler).
 			measurement.Visible = true;
 			Run(delegate { measurement.Show(new object[] { key }); });
