@@ -401,6 +401,8 @@ namespace BelneVel.Measurement
             this.CheckKey(measCtrl, TODO_MACHINE_NUM);
             this.CheckKey(measCtrl, TODO_MACHINE_TO_CHANGE);
             this.CheckKey(measCtrl, TODO_REF_EXT_KIN_NUM);
+            this.CheckKey(measCtrl, TODO_EXTKIN_NUM);
+            this.CheckKey(measCtrl, TODO_EXTKIN_TO_CHANGE);
             this.CheckKey(measCtrl, TODO_ORIGIN_OFF_EXT_MACH);
             this.CheckKey(measCtrl, TODO_ORIENT_OFF_EXT_MACH);
             this.CheckKey(measCtrl, TODO_ORIGIN_OFF_EXT_KIN);
@@ -420,6 +422,12 @@ namespace BelneVel.Measurement
             this.CheckKey(measCtrl, TODO_EXTMACH_OFFSET_XYPLANE);
             this.CheckKey(measCtrl, TODO_EXTKIN_OFFSET_NUM_ENTRY);
             this.CheckKey(measCtrl, TODO_EXTMACH_OFFSET_NUM_ENTRY);
+            this.CheckKey(measCtrl, TODO_LINEAR_TRACK);
+            this.CheckKey(measCtrl, TODO_LINEAR_TRACK_DIR);
+            this.CheckKey(measCtrl, TODO_LINEAR_TRACK_NUM_ENTRY);
+            this.CheckKey(measCtrl, TODO_FINISH_LINEAR_TRACK);
+            this.CheckKey(measCtrl, TODO_UPDATE_POINTS);
+            this.CheckKey(measCtrl, UPDATE_COMPLETE);
 
             this.CheckKey(measCtrl, TODO_SUPP_LOAD);
             this.CheckKey(measCtrl, TODO_SAVE_SUPP_LOAD);
@@ -445,6 +453,12 @@ namespace BelneVel.Measurement
             this.CheckKey(measCtrl, POINTS_IN_A_LINE);
             this.CheckKey(measCtrl, CURRENT_ANGLE);
             this.CheckKey(measCtrl, EXT_MACH_NOT_MOVED);
+            this.CheckKey(measCtrl, MAX_ANGLE_ERROR_EXCEEDED);
+            this.CheckKey(measCtrl, EXT_MACHINE);
+            this.CheckKey(measCtrl, EXT_KINEMATIC);
+            this.CheckKey(measCtrl, YES);
+            this.CheckKey(measCtrl, NO);
+            this.CheckKey(measCtrl, MEASUREMENT);
             
             this.CheckKey(measCtrl, X);
             this.CheckKey(measCtrl, Y);
@@ -486,6 +500,8 @@ namespace BelneVel.Measurement
             this.CheckKey(measCtrl, EXTKIN_ROOT_NUM_ENTRY);
             this.CheckKey(measCtrl, EXTKIN_OFFSET);
             this.CheckKey(measCtrl, EXTKIN_OFFSET_NUM_ENTRY);
+            this.CheckKey(measCtrl, LINEAR_TRACK);
+            this.CheckKey(measCtrl, LINEAR_TRACK_NUM_ENTRY);
 
             this.CheckKey(measCtrl, METHOD_5D6D);
             this.CheckKey(measCtrl, TOOL_DIRECTION);
@@ -541,6 +557,7 @@ namespace BelneVel.Measurement
             this.CheckKey(measCtrl, LOG_SUPP_LOAD_DATA);
             this.CheckKey(measCtrl, LOG_ACT_TOOL);
             this.CheckKey(measCtrl, LOG_ACT_BASE);
+            this.CheckKey(measCtrl, LOG_LINEAR_TRACK);
 
             this.CheckKey(measCtrl, LOG_TOOL_MEASURE_ERROR);
             this.CheckKey(measCtrl, LOG_BASE_MEASURE_ERROR);
@@ -548,6 +565,7 @@ namespace BelneVel.Measurement
             this.CheckKey(measCtrl, LOG_BASE_ANGLE_ERROR);
             this.CheckKey(measCtrl, LOG_WORKPIECE_ANGLE_ERROR);
             this.CheckKey(measCtrl, LOG_MACHINE_MEASURE_ERROR);
+            this.CheckKey(measCtrl, LOG_LINEAR_TRACK_ANGLE_ERROR);
             this.CheckKey(measCtrl, LOG_TOLERANCES);
             this.CheckKey(measCtrl, LOG_TOOL_CONFIG);
             this.CheckKey(measCtrl, LOG_TOOL_NAME);

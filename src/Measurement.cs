@@ -293,7 +293,7 @@ namespace BelneVel.Measurement
 			{
 				Customer = Customers.LANDALIA;
 				RegistryKey reg = Registry.LocalMachine;
-				reg = reg.OpenSubKey( @"SOFTWARE\LANDALIA Roboter GmbH\Version\" );
+				using (reg = reg.OpenSubKey( @"SOFTWARE\LANDALIA Roboter GmbH\Version\" ))
 				if (reg != null)
 				{
 					string s = reg.GetValue("Customer", "LANDALIA").ToString();
@@ -327,7 +327,7 @@ namespace BelneVel.Measurement
 				bEKOnly = true;
 				bCollisionAvoidance = false;
 				RegistryKey reg = Registry.LocalMachine;
-				reg = reg.OpenSubKey( @"Software\LANDALIA Roboter GmbH\Options\Tool" );
+				using (reg = reg.OpenSubKey( @"Software\LANDALIA Roboter GmbH\Options\Tool" ))
 				if (reg != null)
 				{
 					// Robot-to-Robot "1" also clears bEKOnly. Any other value, or a missing value,
@@ -364,7 +364,7 @@ namespace BelneVel.Measurement
 			try
 			{
 				RegistryKey reg = Registry.LocalMachine;
-				reg = reg.OpenSubKey( @"SOFTWARE\LANDALIA Roboter GmbH\LANDALIA BOF\OCX Control's\Tool" );
+				using (reg = reg.OpenSubKey( @"SOFTWARE\LANDALIA Roboter GmbH\LANDALIA BOF\OCX Control's\Tool" ))
 				if (reg != null)
 				{
 					string s = reg.GetValue("DirectionZ").ToString();

@@ -10,8 +10,9 @@ namespace BelneVel.Measurement.Helpers
 	public class ToolBaseValidator
 	{
 		protected Measurement measCtrl = null;
-		protected string[] strToolTypes;
-		protected string[] strBaseTypes;
+		// Empty until the controller's types are read, so after a failed read only number 0 is valid.
+		protected string[] strToolTypes = new string[0];
+		protected string[] strBaseTypes = new string[0];
 		
 		//-----------------------------------------------
 		public ToolBaseValidator(Measurement measCtrl)
@@ -78,7 +79,7 @@ namespace BelneVel.Measurement.Helpers
 			bool bToolIsValid = true;
 
 			// Number 0 is allowed, and 1..Length maps to array index n-1. If GetKRLData failed,
-			// strToolTypes is null and this throws.
+			// strToolTypes is empty and only 0 passes.
 			if(nTool < 0 || nTool > strToolTypes.Length)
 			{
 				bToolIsValid = false;
@@ -221,6 +222,8 @@ namespace BelneVel.Measurement.Helpers
             catch (Exception e)
             {
                 MessageHelper.SendInfo(e);
+                // without the tool modes no number but 0 passes the base check
+                strBaseTypes = new string[0];
             }
         }
 

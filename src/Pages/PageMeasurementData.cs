@@ -1277,7 +1277,6 @@ namespace BelneVel.Measurement.Pages
 						}
 						catch (Exception)
 						{
-							FrameVal2 = Double.Parse(d[1], c);
 							txtVal1.Text = "";
 							txtVal2.Text = "";
 							txtVal3.Text = "";

@@ -465,6 +465,8 @@ namespace BelneVel.Measurement.Pages
 
 			this.MP = this.measCtrl.GetMeasurementPoints();
 
+			// New points or another frame type: the method list is rebuilt for the typed index too.
+			this.nCurrentIndex = -1;
 			ShowCurrentData();
 
 			// set focus to index field

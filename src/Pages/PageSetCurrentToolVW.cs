@@ -238,9 +238,8 @@ namespace BelneVel.Measurement.Pages
         
         private void ShowOrHideBaseName()
         {
-            // ToolIndex must be below nMaxToolIndex, so the highest index hides the base name even
-            // in non-standard modes.
-            if (strAdvTool != null && ToolIndex > 0 && ToolIndex < nMaxToolIndex &&
+            // Tools 1 to nMaxToolIndex whose mode is not standard show the base name.
+            if (strAdvTool != null && ToolIndex > 0 && ToolIndex <= nMaxToolIndex &&
                 strAdvTool[ToolIndex - 1].CompareTo("#STANDARD") != 0)
             {
                 ShowBaseName();

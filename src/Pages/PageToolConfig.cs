@@ -187,8 +187,9 @@ namespace BelneVel.Measurement.Pages
 				{
 					i = 4;
 				}
-				// A #NONE base type overrides the limits above, leaving only TOOL_ONLY.
-				if(strBaseTypes.GetValue(ToolIndex - 1).ToString().Equals("#NONE"))
+				// A #NONE base type overrides the limits above, leaving only TOOL_ONLY. A tool
+				// without a base entry (above MAX_BASE or the received types) keeps them.
+				if(ToolIndex > 0 && ToolIndex <= strBaseTypes.Length && "#NONE".Equals(strBaseTypes[ToolIndex - 1]))
 				{
 					i = 1;
 				}

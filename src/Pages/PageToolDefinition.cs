@@ -407,6 +407,9 @@ namespace BelneVel.Measurement.Pages
 				catch(Exception e)
 				{
 					MessageHelper.SendInfo(e);
+					txtName.Focus();
+					txtName.SelectAll();
+					return false;
 				}
 
 				while(strKRL.Length < strText.Length) strKRL += " ";

@@ -180,7 +180,8 @@ namespace BelneVel.Measurement.StatesCommon
 		
 		private void OnVisible(bool bIsVisible) 
 		{
-			this.Page.Visible = bIsVisible;
+			if (this.Page != null)
+				this.Page.Visible = bIsVisible;
 		}
 
 		/// <summary>
@@ -225,10 +226,12 @@ namespace BelneVel.Measurement.StatesCommon
 		{	// free resources and remove page from measurement's controls collection
 			this.OnVisible(false);
 			// The page is removed only while it is still in the collection, so a repeated Cancel
-			// removes nothing.
+			// removes nothing. It is disposed and dropped, so a later show builds it anew.
 			if (Page != null && this.measCtrl.Controls.Contains(this.Page))
 			{
 				this.measCtrl.Controls.Remove(this.Page);
+				this.Page.Dispose();
+				this.Page = null;
 			}	
 		}
 	}

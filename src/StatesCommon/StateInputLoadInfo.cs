@@ -95,7 +95,8 @@ namespace BelneVel.Measurement.StatesCommon
 		
 		private void OnVisible(bool bIsVisible) 
 		{
-			this.LoadPage.Visible = bIsVisible;
+			if (this.LoadPage != null)
+				this.LoadPage.Visible = bIsVisible;
 		}
 
 		private IStates.IStateInterface OnReturn() 
@@ -108,10 +109,12 @@ namespace BelneVel.Measurement.StatesCommon
 		{	// free resources and remove page from measurement's controls collection
 			this.OnVisible(false);
 			// The page is removed only while it is still in the collection, so a repeated Cancel
-			// removes nothing.
+			// removes nothing. It is disposed and dropped, so a later show builds it anew.
 			if (LoadPage != null && this.measCtrl.Controls.Contains(this.LoadPage))
 			{
 				this.measCtrl.Controls.Remove(this.LoadPage);
+				this.LoadPage.Dispose();
+				this.LoadPage = null;
 			}	
 		}
 	}

@@ -195,16 +195,20 @@ namespace BelneVel.Measurement.StatesCommon
                                 return this;
                             }
                         }
-                        // Without robot-to-robot enabled, every machine that is not a robot is
+                        // Without robot-to-robot enabled, every machine that is a robot is
                         // rejected.
-                        if ((!measCtrl.IsRobotToRobotEnabled) && (measuredData.extMachine != MachineType.Robot))
+                        if ((!measCtrl.IsRobotToRobotEnabled) && (measuredData.extMachine == MachineType.Robot))
                         {
                             MessageHelper.SendInfo(Messages.ErrorOptionNotEnabled, "");
                             return this;
                         }
                     }
 
-                    catch (Exception) { }
+                    catch (Exception e)
+                    {
+                        MessageHelper.SendInfo(e);
+                        return this;
+                    }
                 }
 
                 // The displayed controller values become the old data, rounded to single

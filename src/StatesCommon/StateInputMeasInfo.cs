@@ -126,7 +126,9 @@ namespace BelneVel.Measurement.StatesCommon
 
         private void OnCancel()
         {
-            OnVisible(false);
+            // A page that was never shown has nothing to hide.
+            if (MeasurementDataPage != null)
+                OnVisible(false);
             if (MeasurementDataPage != null && measCtrl.Controls.Contains(MeasurementDataPage))
             {
                 measCtrl.Controls.Remove(MeasurementDataPage);

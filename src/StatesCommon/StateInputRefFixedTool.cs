@@ -204,7 +204,11 @@ namespace BelneVel.Measurement.StatesCommon
                         }
                     }
 
-                    catch (Exception) { }
+                    catch (Exception e)
+                    {
+                        MessageHelper.SendInfo(e);
+                        return this;
+                    }
                 }
 
                 // This runs in both modes: a machine whose ROOT frame has all six values at zero

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 namespace BelneVel.Measurement.Methods.MethodUpdatePoints
 {
 	/// <summary>
@@ -35,8 +36,9 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints
 
 		}
 		/// <summary>
-		/// Builds "X 1.5,Y 0.0,...,T 2,E1 0.0,...,E6 0.0" with no braces. Zeros are written as
-		/// "0.0". On an exception it reports through MessageHelper and returns null.
+		/// Builds "X 1.5,Y 0.0,...,T 2,E1 0.0,...,E6 0.0" with no braces, with a decimal point in
+		/// any culture. Zeros are written as "0.0". On an exception it reports through
+		/// MessageHelper and returns null.
 		/// </summary>
 		public string GetStringValue()
 		{
@@ -48,9 +50,9 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints
 				for(j=0;j<6;j++)
 				{
 					if(XYZABC[j]==0)
-						returnVal=returnVal+E6POSKeywords[i++] + " " + XYZABC[j].ToString("F1")+ ",";
+						returnVal=returnVal+E6POSKeywords[i++] + " " + XYZABC[j].ToString("F1", CultureInfo.InvariantCulture)+ ",";
 					else
-						returnVal=returnVal+E6POSKeywords[i++] + " " + XYZABC[j].ToString()+ ",";
+						returnVal=returnVal+E6POSKeywords[i++] + " " + XYZABC[j].ToString(CultureInfo.InvariantCulture)+ ",";
 				}
 				//output S and T
 				returnVal=returnVal+E6POSKeywords[i++] + " " + S.ToString()+ ",";
@@ -58,9 +60,9 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints
 				for(j=0;j<6;j++)
 				{
 					if(E1to6[j]==0)
-						returnVal=returnVal+E6POSKeywords[i++] + " " + E1to6[j].ToString("F1");
+						returnVal=returnVal+E6POSKeywords[i++] + " " + E1to6[j].ToString("F1", CultureInfo.InvariantCulture);
 					else
-						returnVal=returnVal+E6POSKeywords[i++] + " " + E1to6[j].ToString();
+						returnVal=returnVal+E6POSKeywords[i++] + " " + E1to6[j].ToString(CultureInfo.InvariantCulture);
 					if(j<5)
 						returnVal=returnVal+",";
 				}

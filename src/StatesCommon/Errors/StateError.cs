@@ -241,6 +241,8 @@ namespace BelneVel.Measurement.StatesCommon.Errors
             else
             {
                 ErrorPage.Visible = true;
+                // the point labels follow the indexes of this show
+                OnNewLanguage();
             }
 
             SetPageData();

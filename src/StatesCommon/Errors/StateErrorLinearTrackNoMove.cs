@@ -27,9 +27,9 @@ namespace BelneVel.Measurement.StatesCommon.Errors
 		/// </summary>
 		private void OnShowPage()
 		{
-			// The page is built, set up and labelled only on the first show. Later shows just make
-			// it visible again, but the point values are rewritten on every show because the
-			// failing point indexes can differ each time.
+			// The page is built and set up only on the first show. Later shows just make it
+			// visible again, but the point labels and values are rewritten on every show because
+			// the failing point indexes can differ each time.
 			if (this.ErrorPage == null)
 			{
 				base.ShowPage();
@@ -39,6 +39,7 @@ namespace BelneVel.Measurement.StatesCommon.Errors
 			else
 			{
 				this.ErrorPage.Visible = true;
+				this.OnNewLanguage();
 			}
 			this.SetPageData();
 		}

@@ -46,13 +46,13 @@ namespace BelneVel.Measurement.Methods.MethodBaseNumEntry.States
 			else 
 			{	// page already exists
 
-				if (this.MeasurementDataPage.Frame1Index != this.measuredData.nToolNum) 
-				{	// tool number has been changed
+				if (this.MeasurementDataPage.Frame1Index != this.measuredData.nBaseNum) 
+				{	// base number has been changed
 					this.SetPageData();
 				}
 				else 
-				{	// tool number hasn't been changed
-					this.MeasurementDataPage.FrameName = this.measuredData.strToolName; 
+				{	// base number hasn't been changed
+					this.MeasurementDataPage.FrameName = this.measuredData.strBaseName; 
 				}
 				
 				this.MeasurementDataPage.Visible = true;

@@ -44,13 +44,13 @@ namespace BelneVel.Measurement.Methods.MethodExtMachOffsetNumEntry.States
 			else 
 			{	// page already exists
 
-				if (this.MeasurementDataPage.Frame1Index != this.measuredData.nToolNum) 
-				{	// tool number has been changed
+				if (this.MeasurementDataPage.Frame1Index != (measCtrl.IsEKOnly ? this.measuredData.nMachineNum-1 : this.measuredData.nBaseNum)) 
+				{	// base or machine number has been changed
 					this.SetPageData();
 				}
 				else 
-				{	// tool number hasn't been changed
-					this.MeasurementDataPage.FrameName = this.measuredData.strToolName; 
+				{	// base or machine number hasn't been changed
+					this.MeasurementDataPage.FrameName = measCtrl.IsEKOnly ? this.measuredData.strMachineName : this.measuredData.strBaseName; 
 				}
 				
 				this.MeasurementDataPage.Visible = true;

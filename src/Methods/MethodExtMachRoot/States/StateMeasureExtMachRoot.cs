@@ -304,6 +304,7 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
             {
                 MessageHelper.SendInfo(e);
                 measCtrl.OnSkBack(null);
+                return false;
             }   
 
             // Must be read while $BASE still holds the expression set above; a null result stops

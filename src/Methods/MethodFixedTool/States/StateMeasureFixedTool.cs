@@ -202,7 +202,10 @@ namespace BelneVel.Measurement.Methods.MethodFixedTool.States
 
                 string strPosAct = GetPosAct();
                 if (strPosAct == null)
+                {
+                    SetIpoMode(measuredData.PrevIPO);
                     return false;
+                }
 
                 if (nPointStep == 1)
                 {
@@ -217,12 +220,13 @@ namespace BelneVel.Measurement.Methods.MethodFixedTool.States
                 bMeasurementTaken = true;
                 this.tmpMeasuredPoint.ResetCFrame();
                 this.tmpMeasuredPoint.SetNewFrame(tmpMeasuredPoint);
-                // IPO mode is restored only on success; after an exception the mode stays at BASE.
+                // IPO mode is restored on success and on failure.
                 SetIpoMode(measuredData.PrevIPO);
                 return true;
             }
             catch (Exception)
             {
+                SetIpoMode(measuredData.PrevIPO);
                 return false;
             }
         }

@@ -56,8 +56,8 @@ namespace BelneVel.Measurement.Methods.MethodFixedTool.States
             {
                 measuredData.SaveMeasuredPointsBase(LanguageKey.FIXED_TOOL);
                 measuredData.LogDataFixedTool(LanguageKey.FIXED_TOOL);
-                // Activation passes nToolNum, although the page displays nBaseNum.
-                measuredData.VWSetCurToolBase(measuredData.nToolNum); 
+                // The fixed tool is activated under the base number it was saved and shown under.
+                measuredData.VWSetCurToolBase(measuredData.nBaseNum); 
             }
             return bok;
         }

@@ -82,8 +82,8 @@ namespace BelneVel.Measurement.Methods.MethodFixedToolExtMach.States
                 }
                 measuredData.SaveMeasuredPointsBase(strBaseName);
                 measuredData.LogDataFixedToolExtMach(strBaseName);
-                // Activation passes nToolNum in both modes.
-                measuredData.VWSetCurToolBase(measuredData.nToolNum); 
+                // Activation passes the base number the fixed tool was saved under, in both modes.
+                measuredData.VWSetCurToolBase(measuredData.nBaseNum); 
             }
             return bok;
         }

@@ -380,6 +380,8 @@ namespace BelneVel.Measurement.Methods.MethodLinearTrack.States
             catch (Exception exc)
             {
                 MessageHelper.SendInfo(exc);
+                // won't leave the state with stale or partial new data
+                return this;
             }
 
             return null;

@@ -185,11 +185,11 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZRef.States
                 {
                     return false;
                 }
+                this.measuredData.frMeasured[nPointStep - 1] = new CFrameWrapper(posAct, 1);
                 this.bMeasurementTaken = true;
                 // A fresh step 1 reading clears the changed flag so the next show of the page
                 // keeps this measurement.
                 this.measuredData.bRefToolChanged = false;
-                this.measuredData.frMeasured[nPointStep - 1] = new CFrameWrapper(posAct, 1);
                 // Before the last step the null tool is put back right away so the robot is not
                 // left using the reference tool.
                 if (nPointStep < this.measuredData.nNumPoints) 

@@ -283,8 +283,12 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
                         // A failure is reported for that file only, and the loop goes on with the
                         // next one.
                         MessageHelper.SendInfo(Messages.ErrorFailedUpdateDatFile, new string[] { KRC_path });
-						// continue processing more files...
-						continue; 
+						// continue processing more files, unless cancel was pressed
+						if(!CancelUpdateThread)
+							continue; 
+						MessageHelper.SendInfo(Messages.ErrorPointUpdateCanceled, new string[] {KRC_path});
+						MessageHelper.WriteLog("ErrorPointUpdateCanceled", KRC_path, false);
+						break;
 
 					}
 					finally
@@ -298,11 +302,12 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 						}
 						catch (Exception closeEx)
 						{
+							// Submit stays stopped for the remaining files; the outer finally
+							// starts it again.
 							MessageHelper.SendInfo(closeEx);
-							// Also called by the outer finally, so submit is started again after a
-							// failed close.
-							measCtrl.StartSubmit();
 						}
+						// A later file whose open fails doesn't close this one again.
+						file = null;
 					}
 
 				} // end foreach
@@ -698,9 +703,8 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 						nIndex = line.IndexOfAny(new char[] {',', '}'});
 						if(nIndex > -1)
 						{
-							// Parsed with the current culture, so the value format depends on the
-							// system's decimal separator.
-							E6val[index++] = Single.Parse(line.Substring(0,nIndex));
+							// KRL writes a decimal point whatever the system's culture.
+							E6val[index++] = Single.Parse(line.Substring(0,nIndex), System.Globalization.CultureInfo.InvariantCulture);
 						}	
 					}
 				}

@@ -165,7 +165,10 @@ namespace BelneVel.Measurement.Methods.MethodWorkpieceDirect.States
                 string sPosAct = GetPosAct();
 
                 if(sPosAct == null)
+                {
+                    SetIpoMode(measuredData.PrevIPO);
                     return false;
+                }
 
                 CFrameWrapper currentPos = new CFrameWrapper(sPosAct,
                     (int)COORDINATESYSTEM.WCSROOT);

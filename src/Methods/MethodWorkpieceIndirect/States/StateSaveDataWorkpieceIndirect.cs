@@ -71,9 +71,9 @@ namespace BelneVel.Measurement.Methods.MethodWorkpieceIndirect.States
             bMeasuredOK = this.measuredData.SaveTool(this.measuredData.GetNewDataInString(), "#TCP");
             if (bMeasuredOK)
             {
-                // Uses 1 here, while the direct method uses 3. The key and this count must match
-                // the method.
-                this.measuredData.SaveMeasuredPointsTool(LanguageKey.WORKPIECE_INDIRECT, 1);
+                // Both methods of the tool (3), as in the direct method: the four points give the
+                // whole frame.
+                this.measuredData.SaveMeasuredPointsTool(LanguageKey.WORKPIECE_INDIRECT, 3);
                 // The second flag is true only for the indirect method.
                 this.measuredData.LogDataWorkpiece(LanguageKey.WORKPIECE_INDIRECT, true, true);
                 // The frame becomes current only after a successful save.
