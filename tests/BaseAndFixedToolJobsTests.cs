@@ -1,4 +1,5 @@
 using System.Globalization;
+using BelneVel.Measurement;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -270,6 +271,12 @@ namespace Tests
 				AssertFrame(w, "TOOL_DATA[6]", h);
 				Assert.Equal("#TCP", h.Get("TOOL_TYPE[6]"));
 				Assert.Contains("MSR 19 LogWorkpiece: LabelWorkpieceNum, 6, -30.000, 120.000, 310.000", Logbook(h));
+
+				// the four points stand for the whole frame: position and orientation
+				h.Show("70");
+				for (int i = 1; i < 6; i++)
+					h.ParamKey(true);
+				Assert.Equal(new[] { LanguageKey.WORKPIECE_INDIRECT, LanguageKey.WORKPIECE_INDIRECT }, h.Find<ListBox>("lstMeasurementMethod").Items.Cast<string>());
 			}
 		}
 
@@ -322,6 +329,32 @@ namespace Tests
 				Assert.Equal("#TCP", h.Get("BASE_TYPE[7]"));
 				Assert.Equal("Spindle", h.Get("BASE_NAME[7,]").Trim('"', ' '));
 				Assert.Contains("LogFixedToolWithOptions: 7, 1500.000, -400.000, 700.000, 60.000, -20.000, 35.000", Logbook(h));
+			}
+		}
+
+		// VW: a fixed tool saved while its base number is the active one is set again under that number.
+		[Fact]
+		public void FixedToolForVWIsSetAgainWhenItsBaseIsTheActiveOne()
+		{
+			double[] ft = { 1500, -400, 700, 0, 0, 0 };
+			using (Harness h = new Harness())
+			{
+				h.Measurement.UnitTest_SetCustomerVW();
+				h.SetVar("TOOL_TYPE[7]", "#TCP");
+				h.SetVar("$ACT_BASE", "7");
+				h.Show("42");
+				h.Type("txtItem1Index", "7");
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Continue); // reference tool 1
+				h.Press(Plugin.Sk.Continue); // 5D
+				MeasureAt(h, new[] { ft[0], ft[1], ft[2], 0, 90, 0 });
+				h.Press(Plugin.Sk.Continue);
+				MeasureAt(h, Mul(ft, new double[] { -300, 0, 0, 0, 90, 180 }));
+				h.Press(Plugin.Sk.Continue);
+				h.Press(Plugin.Sk.Save);
+				AssertFrame(ft, "BASE_DATA[7]", h);
+				Assert.Equal(h.Get("BASE_DATA[7]"), h.Get("$BASE"));
+				Assert.Equal("#TCP", h.Get("$IPO_MODE"));
 			}
 		}
 

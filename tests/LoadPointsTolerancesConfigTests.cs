@@ -267,6 +267,14 @@ namespace Tests
 				Assert.Equal("#BASE", h.Get("TOOL_TYPE[1]"));
 				Assert.Equal(new[] { "1", LanguageKey.TOOL_ONLY, "Gripper", "-", LanguageKey.TOOL_AND_BASE, "Gripper", "Table" }, h.Log.First().Parameters);
 				Assert.True(h.Measurement.IsClosed);
+
+				// a tool above MAX_BASE has no base type and keeps its configurations
+				h.SetVar("MAX_BASE", "1");
+				h.Show("90");
+				int offered = h.Find<ComboBox>("cmbToolConfig").Items.Count;
+				h.ParamKey(true);
+				Assert.Equal("2", h.Find("txtToolIndex").Text);
+				Assert.Equal(offered, h.Find<ComboBox>("cmbToolConfig").Items.Count);
 			}
 		}
 

@@ -183,6 +183,8 @@ namespace Tests
 					h.Press(Plugin.Sk.Continue); // direction plus: right
 					MeasureTrack(h, 1.5, 0, 400, 800);
 					h.Press(Plugin.Sk.Save);
+					// the point update's worker thread runs with a decimal comma culture
+					CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
 					AnswerDialog(h, 0);
 					AssertFrame(new double[] { 0, -400, 0, 0, 1.5, 90 }, "$ET1_TFLA3", h);
 					Assert.Equal(1, h.Double("$AXIS_DIR[7]"));
@@ -191,6 +193,7 @@ namespace Tests
 				}
 				finally
 				{
+					CultureInfo.DefaultThreadCurrentCulture = null;
 					Environment.SetEnvironmentVariable("KRC_ROOT_DIR", null);
 				}
 			}

@@ -62,6 +62,14 @@ namespace Tests
 				Assert.Equal("0", h.Get("$ACT_BASE"));
 				Assert.Equal("#BASE", h.Get("$IPO_MODE"));
 				Assert.True(h.Measurement.IsClosed);
+
+				// the highest tool, not standard: its base name is shown
+				h.SetVar("ADV_TOOL[16]", "#TOOL_BASE");
+				h.Show("10");
+				h.Type("txtToolIndex", "20");
+				h.ParamKey(true); // clamped to 16
+				Assert.Equal("16", h.Find("txtToolIndex").Text);
+				Assert.True(h.All().Single(c => c.Name == "lblBaseNameValue").Visible);
 			}
 		}
 
