@@ -1334,11 +1334,10 @@ namespace BelneVel.Measurement.Pages
 			}
 			catch (FormatException e)
 			{
-				int nMsgKey = 3;
 				string[] strDetails = new string[1];
 
 				strDetails[0] = e.Message;
-				MessageHelper.SendInfo((Messages) nMsgKey, strDetails);
+				MessageHelper.SendInfo(Messages.FormatError, strDetails);
 			}
 
 		}	
@@ -1440,13 +1439,10 @@ namespace BelneVel.Measurement.Pages
 			txtName.Focus();
 			txtName.SelectAll();
 
-			Messages msg = Messages.ErrorApplication;
-			msg = Messages.ErrorNameExists;
-
 			string[] strDetails = new string[1];
 			strDetails[0] = txtName.Text;
 
-			MessageHelper.SendInfo(msg, strDetails);
+			MessageHelper.SendInfo(Messages.ErrorNameExists, strDetails);
 		}
 
 		public bool AreValuesValid(int nCount)
@@ -1476,9 +1472,8 @@ namespace BelneVel.Measurement.Pages
 			}
 			catch (Exception)
 			{
-				int nMsgKey = 2;
 				string[] strDetails = new string[] {"MsgOnlyDigit"};
-				MessageHelper.SendInfo((Messages) nMsgKey, strDetails);
+				MessageHelper.SendInfo(Messages.ErrorOnlyDigits, strDetails);
 				txtInputBox.Focus();
 				txtInputBox.SelectAll();
 				return(false);

@@ -681,9 +681,9 @@ namespace BelneVel.Measurement.Pages
             // label, "0", "16".
             s[0] = strMaxErrorMsgKey;
             bLngKey[0] = true;
-            s[1] = (int)(0) + "";
+            s[1] = "0";
             bLngKey[1] = false;
-            s[2] = (int)(nMaxVal) + "";
+            s[2] = nMaxVal + "";
             bLngKey[2] = false;
             MessageHelper.SendInfo(Messages.ErrorRangeOverflow, s, bLngKey);
         }

@@ -424,7 +424,7 @@ namespace BelneVel.Measurement.Pages
 
 		/// <summary>
 		/// Scans only the page's direct children for the visible tab stop with the highest
-		/// TabIndex. Leaves null if none is found.
+		/// TabIndex. Leaves null if none is nMaxTabIndex.
 		/// </summary>
 		private void DetermineLastTabStop()
 		{
@@ -433,15 +433,15 @@ namespace BelneVel.Measurement.Pages
 			System.Windows.Forms.Control ctrlReturn = null;
 			// Starting at -1 lets a control with TabIndex 0 qualify. On a tie, the first control
 			// enumerated is kept.
-			int found = -1;
+			int nMaxTabIndex = -1;
 			while (MyEnumerator.MoveNext()) 
 			{
 				ctrl = (System.Windows.Forms.Control) MyEnumerator.Current;
 				if((ctrl.TabStop == true) && (ctrl.Visible == true))
 				{
-					if(ctrl.TabIndex > found)
+					if(ctrl.TabIndex > nMaxTabIndex)
 					{
-						found = ctrl.TabIndex;
+						nMaxTabIndex = ctrl.TabIndex;
 						ctrlReturn = ctrl;
 					}
 				}
@@ -488,17 +488,17 @@ namespace BelneVel.Measurement.Pages
 			System.Windows.Forms.TextBox curr_txt = null;
 			try
 			{
-				System.Globalization.CultureInfo ka = new System.Globalization.CultureInfo("en-US");
+				System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("en-US");
 				// curr_txt is set before each parse, so on an exception it names the field that
 				// failed.
 				curr_txt = this.txtToolMinDist;
-				double.Parse(curr_txt.Text,ka);
+				double.Parse(curr_txt.Text,ci);
 				curr_txt = this.txtBaseMinDist;
-				double.Parse(curr_txt.Text,ka);
+				double.Parse(curr_txt.Text,ci);
 				curr_txt = this.txtBaseMinAngle;
-				double.Parse(curr_txt.Text,ka);
+				double.Parse(curr_txt.Text,ci);
 				curr_txt = this.txtMaxError;
-				double.Parse(curr_txt.Text,ka);
+				double.Parse(curr_txt.Text,ci);
 			}
 			catch (Exception)
 			{
@@ -510,25 +510,25 @@ namespace BelneVel.Measurement.Pages
 			bool retVal = true;
 			try
 			{
-				if ((this.ToolMinDist < 0) || (this.ToolMinDist > 200))
+				if ((this.ToolMinDist < ToleranceData.MinDist) || (this.ToolMinDist > ToleranceData.MaxDist))
 				{
                     MessageHelper.SendInfo(Messages.ErrorRangeMinToolDist, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtToolMinDist;
 				}
-				if ((this.BaseMinDist < 0) || (this.BaseMinDist > 200))
+				if ((this.BaseMinDist < ToleranceData.MinDist) || (this.BaseMinDist > ToleranceData.MaxDist))
 				{
                     MessageHelper.SendInfo(Messages.ErrorRangeMinBaseDist, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtBaseMinDist;
 				}
-				if ((this.BaseMinAngle < 0) || (this.BaseMinAngle > 360))
+				if ((this.BaseMinAngle < ToleranceData.MinAngle) || (this.BaseMinAngle > ToleranceData.MaxAngle))
 				{
                     MessageHelper.SendInfo(Messages.ErrorRangeMinBaseAngle, new string[] { ""});
 					retVal = false;
 					curr_txt = this.txtBaseMinAngle;
 				}
-				if ((this.MaxError < 0) || (this.MaxError > 200))
+				if ((this.MaxError < ToleranceData.MinErr) || (this.MaxError > ToleranceData.MaxErr))
 				{
                     MessageHelper.SendInfo(Messages.ErrorRangeMaxToolErr, new string[] { ""});
 					retVal = false;

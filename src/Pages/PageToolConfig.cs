@@ -199,8 +199,7 @@ namespace BelneVel.Measurement.Pages
 			{
 				// Shown numbers are one-based, so entry 0 reads "1 - ...", matching the parameter
 				// key value written in UpdateParamKey.
-				string o = string.Format("{0} - ", j + 1) + paramKeyAccess.GetLanguageString(strConfigList[j]);
-				cmbToolConfig.Items.Add(o);
+				cmbToolConfig.Items.Add(string.Format("{0} - ", j + 1) + paramKeyAccess.GetLanguageString(strConfigList[j]));
 			}
 		}
 
@@ -528,25 +527,25 @@ namespace BelneVel.Measurement.Pages
 		{
 			if (bParamKeyConfig)
 			{
-				int imp = ToolConfig;
+				int nConfig = ToolConfig;
 				if(bPlus)
 				{
-					imp++;
+					nConfig++;
 				}
 				else
 				{
-					imp--;
+					nConfig--;
 				}
-				if(imp < 0)
+				if(nConfig < 0)
 				{
-					imp = 0;
+					nConfig = 0;
 				} 
 				// With an empty list Count - 1 is -1, which clears the selection.
-				if(imp >= cmbToolConfig.Items.Count - 1)
+				if(nConfig >= cmbToolConfig.Items.Count - 1)
 				{
-					imp = cmbToolConfig.Items.Count - 1;
+					nConfig = cmbToolConfig.Items.Count - 1;
 				}
-				ToolConfig = imp;
+				ToolConfig = nConfig;
 			}
 			else if(bParamKeyTool)
 			{
@@ -1051,12 +1050,12 @@ namespace BelneVel.Measurement.Pages
 
 				// The active frame is $ACT_BASE, falling back to $ACT_TOOL when that is below 1.
 				// Only when it equals the saved index are tool and base reapplied.
-				int iI = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
-				if(iI < 1)
+				int nActiveIndex = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
+				if(nActiveIndex < 1)
 				{
-					iI = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
+					nActiveIndex = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
 				}
-				if(iI == ToolIndex)
+				if(nActiveIndex == ToolIndex)
 				{
 					UpdateCurrentTool(ToolIndex, curBase, curTool);
 				}
@@ -1084,14 +1083,14 @@ namespace BelneVel.Measurement.Pages
 					MTool.nToolNum = ToolIndex;
 				}
 				
-				int iO = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
-				if(iO < 0)
+				int nActTool = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
+				if(nActTool < 0)
 				{
 					MTool.nOldToolNum = 0;
 				}
 				else
 				{
-					MTool.nOldToolNum = iO;
+					MTool.nOldToolNum = nActTool;
 				}
 				MTool.strToolName = GetToolName(MTool.nToolNum);
 				MTool.strOldToolName = GetToolName(MTool.nOldToolNum);
@@ -1105,14 +1104,14 @@ namespace BelneVel.Measurement.Pages
 				{
 					MTool.nBaseNum = ToolIndex;
 				}
-				int iN = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
-				if(iN < 0)
+				int nActBase = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
+				if(nActBase < 0)
 				{
 					MTool.nOldBaseNum = 0;
 				}
 				else
 				{
-					MTool.nOldBaseNum = iN;
+					MTool.nOldBaseNum = nActBase;
 				}
 				MTool.strBaseName = GetBaseName(MTool.nBaseNum);
 				MTool.strOldBaseName = GetBaseName(MTool.nOldBaseNum);

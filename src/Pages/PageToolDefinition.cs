@@ -145,22 +145,22 @@ namespace BelneVel.Measurement.Pages
 		{
 			try
 			{
-				string HeaderName, TypeName;
+				string strTypesVar, strNamesVar;
 
 				if(Type == FrameType.Tool)
 				{
 					nMaxIndex = Measurement.Robot.KRLVariables["MAX_TOOL"].ConvertToInt32(true);
-					HeaderName = "TOOL_TYPE[]";
-					TypeName = "TOOL_NAME[,]";
+					strTypesVar = "TOOL_TYPE[]";
+					strNamesVar = "TOOL_NAME[,]";
 				}
 				else
 				{
 					nMaxIndex = Measurement.Robot.KRLVariables["MAX_BASE"].ConvertToInt32(true);
-					HeaderName = "BASE_TYPE[]";
-					TypeName = "BASE_NAME[,]";
+					strTypesVar = "BASE_TYPE[]";
+					strNamesVar = "BASE_NAME[,]";
 				}
 
-				BelneVel.KRLDom.ArrayValue arrTypes =  (BelneVel.KRLDom.ArrayValue)Measurement.Robot.KRLVariables[HeaderName].ADSValue;
+				BelneVel.KRLDom.ArrayValue arrTypes =  (BelneVel.KRLDom.ArrayValue)Measurement.Robot.KRLVariables[strTypesVar].ADSValue;
 				// Clamp to the shortest of the MAX value and both arrays, so the loops below never
 				// index past either array.
 				if(arrTypes.Count < nMaxIndex) nMaxIndex = arrTypes.Count;
@@ -169,7 +169,7 @@ namespace BelneVel.Measurement.Pages
 				for(int i = 0; i < arrTypes.Count; i++)
 					strTypes[i] = arrTypes[i].Value.ToString();
 
-				arrTypes = (BelneVel.KRLDom.ArrayValue)Measurement.Robot.KRLVariables[TypeName].ADSValue;
+				arrTypes = (BelneVel.KRLDom.ArrayValue)Measurement.Robot.KRLVariables[strNamesVar].ADSValue;
 				if(arrTypes.Count < nMaxIndex) nMaxIndex = arrTypes.Count;
 
 				strNames = new string[arrTypes.Count];
@@ -422,10 +422,8 @@ namespace BelneVel.Measurement.Pages
 		{
 			txtName.Focus();
 			txtName.SelectAll();
-			Messages error = Messages.ErrorApplication;
-			error = Messages.ErrorNameExists;
 
-			MessageHelper.SendInfo(error, txtName.Text);
+			MessageHelper.SendInfo(Messages.ErrorNameExists, txtName.Text);
 		}
 	}
 }

@@ -80,19 +80,19 @@ namespace BelneVel.Measurement.UserControls
 				for (nIndex = 0; nIndex < nNumberPointsVisible; nIndex++)
 				{
 					lblPointLabel[nIndex].Visible = true;
-					int nPointIndex;
-					for (nPointIndex = 0; nPointIndex < 6; nPointIndex++)
+					int nDataIndex;
+					for (nDataIndex = 0; nDataIndex < 6; nDataIndex++)
 					{
-						lblFrameValue[nIndex][nPointIndex].Visible = true;
+						lblFrameValue[nIndex][nDataIndex].Visible = true;
 					}
 				}
 				for (nIndex = nNumberPointsVisible; nIndex < nNumberMeasuredPoints; nIndex++)
 				{
 					lblPointLabel[nIndex].Visible = false;
-					int nPointIndex;
-					for (nPointIndex = 0; nPointIndex < 6; nPointIndex++)
+					int nDataIndex;
+					for (nDataIndex = 0; nDataIndex < 6; nDataIndex++)
 					{
-						lblFrameValue[nIndex][nPointIndex].Visible = false;
+						lblFrameValue[nIndex][nDataIndex].Visible = false;
 					}
 				}
 			}
