@@ -41,9 +41,8 @@ namespace BelneVel.Measurement
 		{
 			// Gets the bar from the special state if one is active, otherwise from the regular
 			// state.
-			string	skBar = GetCurrentState().GetStateSKBar();
 			// neue Softkeys setzen ( skBar -> Programm -> skBar )
-			measCtrl.SetNewSoftkeyBar(skBar);
+			measCtrl.SetNewSoftkeyBar(GetCurrentState().GetStateSKBar());
 		}
 		#endregion
 

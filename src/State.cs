@@ -409,8 +409,7 @@ namespace BelneVel.Measurement
 		{
 			try
 			{
-				string strPosAct = Measurement.Robot.KRLVariables["$POS_ACT"].ConvertToString(true);
-				return strPosAct;
+				return Measurement.Robot.KRLVariables["$POS_ACT"].ConvertToString(true);
 			}
 			catch(Exception e)
 			{
@@ -430,8 +429,7 @@ namespace BelneVel.Measurement
 		{
 			try
 			{
-				string strBaseC = Measurement.Robot.KRLVariables["$BASE_C"].ConvertToString(true);
-				return strBaseC;
+				return Measurement.Robot.KRLVariables["$BASE_C"].ConvertToString(true);
 			}
 			catch(Exception e)
 			{
@@ -450,8 +448,7 @@ namespace BelneVel.Measurement
 		{
 			try
 			{
-				string strRobRootC = Measurement.Robot.KRLVariables["$ROBROOT_C"].ConvertToString(true);
-				return strRobRootC;
+				return Measurement.Robot.KRLVariables["$ROBROOT_C"].ConvertToString(true);
 			}
 			catch(Exception e)
 			{

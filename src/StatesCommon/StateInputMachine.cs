@@ -75,7 +75,7 @@ namespace BelneVel.Measurement.StatesCommon
                     // The index comes from the frame data of the known base, e.g. base 3 reads
                     // MACHINE_FRAME_DAT[3].MACH_DEF_INDEX; values below 1 are raised to 1.
                     String strVar = String.Format("MACHINE_FRAME_DAT[{0}]", measuredData.nBaseNum) + ".MACH_DEF_INDEX";
-                    int iMachineNum = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
+                    int iMachineNum = Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                     if (iMachineNum < 1)
                     {
                         iMachineNum = 1;
@@ -175,7 +175,7 @@ namespace BelneVel.Measurement.StatesCommon
                         }
                         
                         strVar = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".COOP_KRC_INDEX";
-                        int iCoopKRC_Index = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
+                        int iCoopKRC_Index = Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                         measuredData.nCoopKRCIndex = iCoopKRC_Index;
                         // On the local controller a robot mechanism is rejected; on any other
                         // controller a cooperation index of 0 is rejected.

@@ -78,7 +78,7 @@ namespace BelneVel.Measurement.StatesCommon
                 try
                 {
                     String strVar = String.Format("MACHINE_FRAME_DAT[{0}]", measuredData.nBaseNum) + ".MACH_DEF_INDEX";
-                    int iMachineNum = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
+                    int iMachineNum = Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                     if (iMachineNum < 1)
                     {
                         iMachineNum = 1;
@@ -143,7 +143,7 @@ namespace BelneVel.Measurement.StatesCommon
                     String strData = Measurement.Robot.KRLVariables[strVar].ConvertToString(true);
                     // The base frame string is parsed and its six values become the old data,
                     // rounded to single precision.
-                    CFrameWrapper frm = new CFrameWrapper(strData, 1);
+                    CFrameWrapper frm = new CFrameWrapper(strData, Measurement.WithOrientation);
                     for (int i = 0; i < 6; ++i)
                     {
                         measuredData.dOldData[i] = (float)frm.dFrValue[i];
@@ -166,7 +166,7 @@ namespace BelneVel.Measurement.StatesCommon
                             measuredData.extMachine = MachineType.ExtKin;
                         }
                         strVar = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".COOP_KRC_INDEX";
-                        int iCoopKRC_Index = (int)Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
+                        int iCoopKRC_Index = Measurement.Robot.KRLVariables[strVar].ConvertToInt32(true);
                         measuredData.nCoopKRCIndex = iCoopKRC_Index;
                         // On the local controller a robot mechanism is rejected and anything else
                         // counts as an external kinematic. On another controller index 0 is
@@ -215,7 +215,7 @@ namespace BelneVel.Measurement.StatesCommon
                 // is rejected.
                 String strVarRoot = String.Format("MACHINE_DEF[{0}]", measuredData.nMachineNum) + ".ROOT";
                 String strRootData = Measurement.Robot.KRLVariables[strVarRoot].ConvertToString(true);
-                CFrameWrapper frmRoot = new CFrameWrapper(strRootData, 1);
+                CFrameWrapper frmRoot = new CFrameWrapper(strRootData, Measurement.WithOrientation);
                 if (frmRoot.dFrValue[0] == 0 && frmRoot.dFrValue[1] == 0 && frmRoot.dFrValue[2] == 0 && frmRoot.dFrValue[3] == 0 && frmRoot.dFrValue[4] == 0 && frmRoot.dFrValue[5] == 0)
                 {
                     MessageHelper.SendInfo(Messages.ErrorMachineNotCal, "");

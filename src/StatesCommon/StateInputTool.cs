@@ -284,7 +284,7 @@ namespace BelneVel.Measurement.StatesCommon
             }
             catch (Exception ex)
             {
-                MessageHelper.SendInfo((Exception)ex);
+                MessageHelper.SendInfo(ex);
             }
             return this;
         }

@@ -70,8 +70,7 @@ namespace BelneVel.Measurement.StatesCommon.Errors
             {
                 ErrorPage = new PageError();
                 ErrorPage.Location = new Point(0, 16);
-                int width = 238;
-                ErrorPage.Size = new Size(width, 326);
+                ErrorPage.Size = new Size(238, 326);
                 measCtrl.Controls.AddRange(new Control[] { ErrorPage });
             }
             else

@@ -185,8 +185,7 @@ namespace BelneVel.Measurement.Methods.MethodBase3Point.States
 			SetBase("$WORLD");
 
 			//tool
-			string strTool = string.Format("TOOL_DATA[{0}]", measuredData.nToolNum);
-			SetTool(strTool);
+			SetTool(string.Format("TOOL_DATA[{0}]", measuredData.nToolNum));
 			SetToolLoad(measuredData.nToolNum);
 
 			SetAxisLoad();
@@ -220,7 +219,7 @@ namespace BelneVel.Measurement.Methods.MethodBase3Point.States
 
 				// A failed parse throws and ends in the catch, so bMeasurementTaken and the stored
 				// point only change after a successful read.
-				cf = new CFrameWrapper(strPosAct, 0);
+				cf = new CFrameWrapper(strPosAct, Measurement.WithoutOrientation);
 
 				bMeasurementTaken = true;
 				tmpMeasuredPoint.ResetCFrame();
@@ -302,8 +301,7 @@ namespace BelneVel.Measurement.Methods.MethodBase3Point.States
 				// Point must be set on error, otherwise first Point will be overwritten
 				measuredData.frMeasured[nPointStep - 1].SetNewFrame(tmpMeasuredPoint);
 
-				// 15 is the log text of the base 3-point method (TextBase3P).
-				measuredData.LogBaseAngleError(LanguageKey.BASE_3P, 15);
+				measuredData.LogBaseAngleError(LanguageKey.BASE_3P, (int)MessageHelper.LogMessages.TextBase3P);
 				return new StateErrorMinAngle(measCtrl, measuredData);
 			}
 

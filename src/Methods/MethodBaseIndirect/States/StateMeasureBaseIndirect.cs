@@ -132,8 +132,7 @@ namespace BelneVel.Measurement.Methods.MethodBaseIndirect.States
 			SetBase("$WORLD");
 
 			//tool
-			string strTool = string.Format("TOOL_DATA[{0}]", measuredData.nToolNum);
-			SetTool(strTool);
+			SetTool(string.Format("TOOL_DATA[{0}]", measuredData.nToolNum));
 			SetToolLoad(measuredData.nToolNum);
 
 			SetAxisLoad();
@@ -172,7 +171,7 @@ namespace BelneVel.Measurement.Methods.MethodBaseIndirect.States
 
 				// A failed parse throws and ends in the catch, so bMeasurementTaken and the stored
 				// point only change after a successful read.
-				cf = new CFrameWrapper(strPosAct, 0);
+				cf = new CFrameWrapper(strPosAct, Measurement.WithoutOrientation);
 
 				bMeasurementTaken = true;
 				tmpMeasuredPoint.ResetCFrame();
@@ -301,7 +300,7 @@ namespace BelneVel.Measurement.Methods.MethodBaseIndirect.States
 			//write result to the new data member
 			if (!bResult)
 			{
-				measuredData.LogMeasureErrorBase(LanguageKey.BASE_INDIRECT, 16);
+				measuredData.LogMeasureErrorBase(LanguageKey.BASE_INDIRECT, (int)MessageHelper.LogMessages.TextBaseIndirect);
 				return new StateErrorMeasure(measCtrl, measuredData);
 			}
 			else

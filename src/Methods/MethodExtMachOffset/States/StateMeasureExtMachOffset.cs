@@ -294,7 +294,7 @@ namespace BelneVel.Measurement.Methods.MethodExtMachOffset.States
 					return false;
 				}
 
-				cf = new CFrameWrapper(strPosAct, 0);
+				cf = new CFrameWrapper(strPosAct, Measurement.WithoutOrientation);
 
 				bMeasurementTaken = true;
 				tmpMeasuredPoint.ResetCFrame();
@@ -381,11 +381,11 @@ namespace BelneVel.Measurement.Methods.MethodExtMachOffset.States
 
 				if (measCtrl.IsEKOnly)
 				{
-					measuredData.LogExtOffsetAngleError(LanguageKey.EXTKIN_OFFSET, 24);
+					measuredData.LogExtOffsetAngleError(LanguageKey.EXTKIN_OFFSET, (int)MessageHelper.LogMessages.TextExtKinOffset);
 				}
 				else
 				{
-					measuredData.LogBaseAngleError(LanguageKey.EXTMACH_OFFSET, 24);
+					measuredData.LogBaseAngleError(LanguageKey.EXTMACH_OFFSET, (int)MessageHelper.LogMessages.TextExtMachOffset);
 				}
 				return new StateErrorMinAngle(measCtrl, measuredData);
 			}

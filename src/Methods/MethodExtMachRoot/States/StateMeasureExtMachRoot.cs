@@ -314,7 +314,7 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
             if (strBaseC == null)
                 return false;
             
-            tmp = new CFrameWrapper(strBaseC, 0);
+            tmp = new CFrameWrapper(strBaseC, Measurement.WithoutOrientation);
             tmpMeasuredBaseC.ResetCFrame();
             tmpMeasuredBaseC.SetNewFrame(tmp);
 
@@ -336,7 +336,7 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
 
             // The second argument differs from the base read (0 against 1); the same pattern is
             // used for FixedTool point 1 and 2.
-            tmp = new CFrameWrapper(strPosAct, 1);
+            tmp = new CFrameWrapper(strPosAct, Measurement.WithOrientation);
             tmpMeasuredPoint.ResetCFrame();
             tmpMeasuredPoint.SetNewFrame(tmp);
 
@@ -446,11 +446,11 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
             {
                 if (measCtrl.IsEKOnly == true)
                 {
-                    measuredData.LogMeasureErrorMachine(LanguageKey.EXTKIN_ROOT, 23);
+                    measuredData.LogMeasureErrorMachine(LanguageKey.EXTKIN_ROOT, (int)MessageHelper.LogMessages.TextExtKinRoot);
                 }
                 else
                 {
-                    measuredData.LogMeasureErrorMachine(LanguageKey.EXTMACH_ROOT, 23);
+                    measuredData.LogMeasureErrorMachine(LanguageKey.EXTMACH_ROOT, (int)MessageHelper.LogMessages.TextExtMachRoot);
                 }
                 return new StateErrorMeasure(measCtrl, measuredData);
             }
@@ -487,11 +487,7 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
 
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface stateError;
-
-            stateError = CalcTransform();
-
-            return stateError;
+            return CalcTransform();
         }
 
         public float[] UnitTest_GetTransform()

@@ -209,13 +209,13 @@ namespace BelneVel.Measurement.Methods.MethodFixedTool.States
 
                 if (nPointStep == 1)
                 {
-                    // Point 1 uses form 0 and point 2 uses form 1; CalcTransform takes only XYZ
-                    // from point 1 and uses point 2 for orientation.
-                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, 0);
+                    // Point 1 is read without orientation and point 2 with it; CalcTransform takes only
+                    // XYZ from point 1 and uses point 2 for orientation.
+                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, Measurement.WithoutOrientation);
                 }
                 else
                 {
-                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, 1);
+                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, Measurement.WithOrientation);
                 }
                 bMeasurementTaken = true;
                 this.tmpMeasuredPoint.ResetCFrame();
@@ -306,11 +306,7 @@ namespace BelneVel.Measurement.Methods.MethodFixedTool.States
 
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface stateError;
-
-            stateError = CalcTransform();
-
-            return stateError;
+            return CalcTransform();
         }
 
         public float[] UnitTest_GetTransform()

@@ -300,11 +300,11 @@ namespace BelneVel.Measurement.Methods.MethodFixedToolExtMach.States
 
                 if (nPointStep == 1)
                 {
-                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, 0);
+                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, Measurement.WithoutOrientation);
                 }
                 else
                 {
-                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, 1);
+                    tmpMeasuredPoint = new CFrameWrapper(strPosAct, Measurement.WithOrientation);
                 }
                 bMeasurementTaken = true;
                 this.tmpMeasuredPoint.ResetCFrame();
@@ -394,11 +394,7 @@ namespace BelneVel.Measurement.Methods.MethodFixedToolExtMach.States
 
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface stateError;
-
-            stateError = CalcTransform();
-
-            return stateError;
+            return CalcTransform();
         }
 
         public float[] UnitTest_GetTransform()

@@ -408,8 +408,7 @@ namespace BelneVel.Measurement.Methods.MethodLinearTrack.States
 
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface state = CalcTransform();
-            return state;
+            return CalcTransform();
         }
 
         public float[] UnitTest_GetTransform()

@@ -259,7 +259,7 @@ namespace BelneVel.Measurement.Methods.MethodToolABC2P.States
 				{
 					return false;
 				}
-				tmpFrame = new CFrameWrapper(posAct, 1);
+				tmpFrame = new CFrameWrapper(posAct, Measurement.WithOrientation);
 				this.bMeasurementTaken = true;
 				// The pose is kept only in the temporary point here; it reaches the measured data
 				// only after the spacing check in CalcTransform passes.
@@ -407,9 +407,9 @@ namespace BelneVel.Measurement.Methods.MethodToolABC2P.States
 			measuredData.dErrorAngle = funcObject.CalcErrorAngle(flangePoints);
 
 			// X, Y and Z of the tool are kept; only A, B and C are new.
-			measuredData.dNewData[0] = (float)measuredData.dOldData[0];
-			measuredData.dNewData[1] = (float)measuredData.dOldData[1];
-			measuredData.dNewData[2] = (float)measuredData.dOldData[2];
+			measuredData.dNewData[0] = measuredData.dOldData[0];
+			measuredData.dNewData[1] = measuredData.dOldData[1];
+			measuredData.dNewData[2] = measuredData.dOldData[2];
 			measuredData.dNewData[3] = (float)toolFrame.GetA();
 			measuredData.dNewData[4] = (float)toolFrame.GetB();
 			measuredData.dNewData[5] = (float)toolFrame.GetC();
@@ -526,8 +526,7 @@ namespace BelneVel.Measurement.Methods.MethodToolABC2P.States
 		/// <returns>state</returns>
 		public IStateInterface UnitTest_CalcTransform()
 		{
-			IStateInterface nextState = CalcTransform();
-			return nextState;
+		    return CalcTransform();
 		}
 
 		/// <summary>

@@ -198,7 +198,7 @@ namespace BelneVel.Measurement.Methods.MethodToolABCWorld.States
 				{
 					return false;
 				}
-				tmpFrame = new CFrameWrapper(posAct, 1);
+				tmpFrame = new CFrameWrapper(posAct, Measurement.WithOrientation);
 				this.bMeasurementTaken = true;
 				// The pose is kept in the temporary point until Continue stores it.
 				this.tmpMeasuredPoint.ResetCFrame();
@@ -288,8 +288,7 @@ namespace BelneVel.Measurement.Methods.MethodToolABCWorld.States
 		/// <returns>state</returns>
 		public IStateInterface UnitTest_CalcTransform()
 		{
-			IStateInterface nextState = CalcTransform();
-			return nextState;
+		    return CalcTransform();
 		}
 
 		/// <summary>

@@ -189,7 +189,7 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZ4Point.States
                 {
                     return false;
                 }
-                tmpFrame = new CFrameWrapper(posAct, 1);
+                tmpFrame = new CFrameWrapper(posAct, Measurement.WithOrientation);
                 this.bMeasurementTaken = true;
                 // The pose is kept only in the temporary point here; it reaches the measured data
                 // only after the spacing check in CalcTransform passes.
@@ -315,7 +315,7 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZ4Point.States
             if (measuredData.dMeasureError > measuredData.TolData.MaxError)
             {
                 measuredData.LogMeasureErrorTool(LanguageKey.TOOL_XYZ4P, 
-                                                        10);
+                                                        (int)MessageHelper.LogMessages.TextToolXYZ4Point);
                 return new StateErrorMeasure(measCtrl, measuredData);
             }
             if (measuredData.dMeasureError == -1)
@@ -357,8 +357,7 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZ4Point.States
         /// <returns>state</returns>
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface nextState = CalcTransform();
-            return nextState;
+            return CalcTransform();
         }
         /// <summary>
         /// unit test get transform

@@ -185,7 +185,7 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZRef.States
                 {
                     return false;
                 }
-                this.measuredData.frMeasured[nPointStep - 1] = new CFrameWrapper(posAct, 1);
+                this.measuredData.frMeasured[nPointStep - 1] = new CFrameWrapper(posAct, Measurement.WithOrientation);
                 this.bMeasurementTaken = true;
                 // A fresh step 1 reading clears the changed flag so the next show of the page
                 // keeps this measurement.
@@ -230,21 +230,21 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZRef.States
         private IStateInterface CalcTransform()
         {
             GlobalFuncs funcObject = new GlobalFuncs();
+            PointWrapper pointTcp = new PointWrapper();
             PointWrapper pointRef = new PointWrapper();
-            PointWrapper pointFlange = new PointWrapper();
-            FrameWrapper frameTcp = new FrameWrapper();
+            FrameWrapper frameFlange = new FrameWrapper();
 
             // Slot 0 gives only the position of the reference tip and slot 1 gives the full flange
             // frame, so the order the steps run in matters.
-            pointFlange = measuredData.frMeasured[0].GetPointWrapper();
-            frameTcp = measuredData.frMeasured[1].GetFrameWrapper();
+            pointRef = measuredData.frMeasured[0].GetPointWrapper();
+            frameFlange = measuredData.frMeasured[1].GetFrameWrapper();
             funcObject.Calc3DToolByReferencePoint(
-                pointFlange,
-                frameTcp,
-                pointRef);
-            measuredData.dNewData[0] = (float)pointRef.GetX();
-            measuredData.dNewData[1] = (float)pointRef.GetY();
-            measuredData.dNewData[2] = (float)pointRef.GetZ();
+                pointRef,
+                frameFlange,
+                pointTcp);
+            measuredData.dNewData[0] = (float)pointTcp.GetX();
+            measuredData.dNewData[1] = (float)pointTcp.GetY();
+            measuredData.dNewData[2] = (float)pointTcp.GetZ();
             if (measuredData.IsNAN())
             {
                 return new StatesCommon.Errors.StateErrorNaN(measCtrl, measuredData);
@@ -286,8 +286,7 @@ namespace BelneVel.Measurement.Methods.MethodToolXYZRef.States
         /// <returns>state</returns>
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface nextState = CalcTransform();
-            return nextState;
+            return CalcTransform();
         }
 
         /// <summary>

@@ -296,8 +296,7 @@ namespace BelneVel.Measurement.Methods.MethodWorkpieceDirect.States
 
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface state = CalcTransform();
-            return state;
+            return CalcTransform();
         }
 
         public float[] UnitTest_GetTransform()

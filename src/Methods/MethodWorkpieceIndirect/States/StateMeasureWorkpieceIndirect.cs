@@ -352,8 +352,7 @@ namespace BelneVel.Measurement.Methods.MethodWorkpieceIndirect.States
 
         public IStateInterface UnitTest_CalcTransform()
         {
-            IStateInterface state = CalcTransform();
-            return state;
+            return CalcTransform();
         }
 
         public float[] UnitTest_GetTransform()
