@@ -58,8 +58,7 @@ namespace BelneVel.Measurement
 		public const int WithOrientation=1;
 
 		/// <summary>
-		/// Menu keys arrive as strings in parameter[0] of Show. The case labels in Show repeat
-		/// these values as literals, so both must be changed together.
+		/// Menu keys arrive as strings in parameter[0] of Show, which switches on these values.
 		/// </summary>
 		private const string SET_CURRENT_TOOL = "10";
 		private const string TOOL_TYPES = "15";
@@ -283,7 +282,7 @@ namespace BelneVel.Measurement
 
 		#region CustomerHandling
 		/// <summary>
-		/// Only the exact value "MELLETOR" selects MELLETOR. A missing key, a missing value
+		/// Only the exact value "VW" selects VW. A missing key, a missing value
 		/// (GetValue returns the "LANDALIA" default), another value or any exception keeps
 		/// LANDALIA.
 		/// </summary>
@@ -406,97 +405,97 @@ namespace BelneVel.Measurement
 			
 			switch(strMenuKey)
 			{
-				case "10":
+				case SET_CURRENT_TOOL:
 					OnMenuKeySetCurrentTool(null);
 					break;
-				case "15":
+				case TOOL_TYPES:
 					OnMenuKeyToolDefinition(null, MeasureThing.Tool);
 					break;
-				case "16":
+				case BASE_TYPES:
 					OnMenuKeyToolDefinition(null, MeasureThing.Base);
 					break;
-				case "20":
+				case TOOL_XYZ_4POINT:
 					OnMenuKeyToolXYZ4Point(null);
 					break;
-				case "21":
+				case TOOL_XYZ_REF:
 					OnMenuKeyToolXYZRef(null);
 					break;
-				case "26":
+				case TOOL_XYZ_CAL_PLATE:
 					OnMenuKeyToolXYZCalPlate(null);
 					break;
-				case "22":
+				case TOOL_ABC_2POINT:
 					OnMenuKeyToolABC2P(null);
 					break;
-				case "23":
+				case TOOL_ABC_WORLD:
 					OnMenuKeyToolABCWorld(null);
 					break;
-				case "27":
+				case TOOL_ABC_CAL_PLATE:
 					OnMenuKeyToolABCCalPlate(null);
 					break;
-				case "24":
+				case TOOL_NUM_ENTRY:
 					OnMenuKeyToolNumEntry(null);
 					break;
-				case "25":
+				case TOOL_LOAD:
 					OnMenuKeyToolLoad(null);
 					break;
-				case "30":
+				case BASE_3POINT:
 					OnMenuKeyBase3Point(null);
 					break;
-				case "31":
+				case BASE_INDIRECT:
 					OnMenuKeyBaseIndirect(null);
 					break;
-				case "32":
+				case BASE_NUM_ENTRY:
 					OnMenuKeyBaseNumEntry(null);
 					break;
-				case "40":
+				case FT_WORKPIECE_DIR:
 					OnMenuKeyFixedToolWorkpieceDirect(null);
 					break;
-				case "41":
+				case FT_WORKPIECE_IND:
 					OnMenuKeyFixedToolWorkpieceIndirect(null);
 					break;
-				case "42":
+				case FT_TOOL:
 					OnMenuKeyFixedToolTool(null);
 					break;
-				case "43":
+				case FT_OFFSET_EXT_MACH:
 					OnMenuKeyFixedToolOffsetExtMach(null);
 					break;
-				case "44":
+				case FT_NUM_ENTRY:
 					OnMenuKeyFixedToolNumEntry(null);
 					break;
-				case "50":
+				case MACH_ROOT:
 					OnMenuKeyMachineRoot(null);
 					break;
-				case "51":
+				case MACH_ROOT_NUM_ENTRY:
 					OnMenuKeyMachineRootNumEntry(null);
 					break;
-				case "52":
+				case MACH_OFFSET:
 					OnMenuKeyMachineOffset(null);
 					break;
-				case "53":
+				case MACH_OFFSET_NUM_ENTRY:
 					OnMenuKeyMachineOffsetNumEntry(null);
 					break;
-				case "54":
+				case LINEAR_TRACK:
 					OnMenuKeyLinearTrack(null);
 					break;
-				case "55":
+				case LINEAR_TRACK_NUM_ENTRY:
 					OnMenuKeyLinearTrackNumEntry(null);
 					break;
-				case "60":
+				case SUPP_LOAD:
 					OnMenuKeySuppLoad(null);
 					break;
-				case "70":
+				case TOOL_POINTS:
 					OnMenuKeyPoints(null, MeasureThing.Tool);
 					break;
-				case "71":
+				case BASE_POINTS:
 					OnMenuKeyPoints(null, MeasureThing.Base);
 					break;
-				case "72":
+				case MACH_POINTS:
 					OnMenuKeyPoints(null, MeasureThing.Machine);
 					break;
-				case "80":
+				case TOLERANCES:
                     OnMenuKeyTolerances(null);
 					break;
-				case "90":
+				case TOOL_CONFIG:
 					OnMenuKeyToolConfig(null);
 					break;
 				default: 

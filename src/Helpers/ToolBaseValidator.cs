@@ -189,7 +189,7 @@ namespace BelneVel.Measurement.Helpers
             bool bMachIsValid = true;   
 
             bToolIsValid = IsToolValid(nTool);
-            // In the MELLETOR layout the tool number also selects the base and machine entries.
+            // In the VW layout the tool number also selects the base and machine entries.
             bBaseIsValid = IsBaseValid(nTool);
             if (bBaseIsValid)
             {

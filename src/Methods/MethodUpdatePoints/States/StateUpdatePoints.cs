@@ -408,7 +408,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
         {
             // Process FDAT values
             string SEARCHFOR;
-            // MELLETOR data declares point parameters under VW_MPARA_TYP instead of FDAT.
+            // VW data declares point parameters under VW_MPARA_TYP instead of FDAT.
             if (measCtrl.IsCustomerVW())
             {
                 SEARCHFOR = "VW_MPARA_TYP";
@@ -466,7 +466,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 
 			string FDatName = null;
 			string KRLPointName = null;
-			string KRLPoint1Name = null;
+			string KRLPoint2Name = null;
 			int TOOL_NO = -1;
 			int BASE_NO = -1;
 			try
@@ -479,7 +479,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
                     FDatName = line.Substring(0,nEquals).Trim();
                     if (measCtrl.IsCustomerVW())
                     {
-                        // MELLETOR: strips the last two characters of the declared name to get the
+                        // VW: strips the last two characters of the declared name to get the
                         // point name.
                         KRLPointName = FDatName.Substring(0, FDatName.Length - 2);
                     }
@@ -531,7 +531,7 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
                         nIndex = line.IndexOf("\"");
                         if (nIndex > 0)
                         {
-                            KRLPoint1Name = line.Substring(0, nIndex).Trim();
+                            KRLPoint2Name = line.Substring(0, nIndex).Trim();
                         }
                     }
                 }
@@ -548,12 +548,12 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 
 				    // A second entry maps the POINT2 name to the same tool and base, so
 				    // IsBaseWorld finds either name.
-				    if(KRLPoint1Name != null)
+				    if(KRLPoint2Name != null)
 				    {
 					    // double this information for POINT2
 					    FDATInfo fdat1 = new FDATInfo();
 					    fdat1.Name = FDatName;
-					    fdat1.Point = KRLPoint1Name;
+					    fdat1.Point = KRLPoint2Name;
 					    fdat1.Tool = TOOL_NO;
 					    fdat1.Base = BASE_NO;
 					    FDATList.Add(fdat1);					
@@ -746,9 +746,8 @@ namespace BelneVel.Measurement.Methods.MethodUpdatePoints.States
 				int col_close_brace_index = OrigLine.IndexOf("}");
 
                 string NewLine1 = OrigLine.Remove(col_open_brace_index, col_close_brace_index - col_open_brace_index);
-                string NewLine = NewLine1.Insert(col_open_brace_index, E6.GetStringValue());
 
-                return NewLine;
+                return NewLine1.Insert(col_open_brace_index, E6.GetStringValue());
             }
             catch(Exception e)
             {
