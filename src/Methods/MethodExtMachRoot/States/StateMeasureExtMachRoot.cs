@@ -265,7 +265,7 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
             try
             {
                 // With nMachineNum 1 this gives "MACHINE_DEF[1].MECH_TYPE".
-                string strIpoMode = String.Format("MACHINE_DEF[{0}].MECH_TYPE", measuredData.nMachineNum);
+                string strMechType = String.Format("MACHINE_DEF[{0}].MECH_TYPE", measuredData.nMachineNum);
                 string strMsTool = String.Format("TOOL_DATA[{0}]", measuredData.nRefToolNum);
 
                 // $BASE is built as an EK or LK expression for the machine, so that reading it
@@ -281,14 +281,14 @@ namespace BelneVel.Measurement.Methods.MethodExtMachRoot.States
                 }
                 else if (measuredData.extMachine == MachineType.ExtKin && measuredData.nCoopKRCIndex == MeasuredData.nLocalController)
                 {
-                    string strMsBase = "EK($NULLFRAME," + strIpoMode + "," + strMsTool + ")";
+                    string strMsBase = "EK($NULLFRAME," + strMechType + "," + strMsTool + ")";
                     Measurement.Robot.KRLVariables["$BASE"].RawValue = strMsBase;
                 }
                 else   
                 {
                     // LK refers to a cooperating controller by its IP_ADDR entry from $COOP_KRC.
                     string strIpoRef = String.Format("$COOP_KRC[{0}].IP_ADDR[]", measuredData.nCoopKRCIndex);
-                    string strMsBase = "LK($NULLFRAME," + strIpoRef + "," + strMsTool + "," + strIpoMode + ")";
+                    string strMsBase = "LK($NULLFRAME," + strIpoRef + "," + strMsTool + "," + strMechType + ")";
                     Measurement.Robot.KRLVariables["$BASE"].RawValue = strMsBase;
                 }
             }

@@ -55,8 +55,7 @@ namespace BelneVel.Measurement.Methods.MethodFixedToolNumEntry.States
             {
                 measuredData.SaveMeasuredPointsBase(LanguageKey.FIXED_TOOL_NUM_ENTRY);
                 measuredData.LogDataFixedToolNum(LanguageKey.FIXED_TOOL_NUM_ENTRY);
-                // Activation passes nBaseNum, whereas the measured fixed tool step passes
-                // nToolNum.
+                // Activation passes nBaseNum, as the measured fixed tool step does.
                 measuredData.VWSetCurToolBase(measuredData.nBaseNum); 
             }
             return bok;

@@ -308,31 +308,31 @@ namespace BelneVel.Measurement.Methods.MethodLinearTrack.States
                 
                 measuredData.GetLinearTrackData();
                 
-                GlobalFuncs cf = new GlobalFuncs();
+                GlobalFuncs gf = new GlobalFuncs();
 
                 //Fill Robroot,machine for CalcNewTFLA3
                 if (!measuredData.GetTrackDataInFrameWrappers())
                     return this;
 
                 // The arrays are sized by nNumPoints, but only indices 0 to 2 are filled below.
-                FrameWrapper[] rD = new FrameWrapper[measuredData.nNumPoints];
-                FrameWrapper[] mC = new FrameWrapper[measuredData.nNumPoints];
-                FrameWrapper et1ta1kr = new FrameWrapper();
-                CFrameWrapper cet1ta1Krr = new CFrameWrapper(0, 0, 0, 0, 0, 0);
-                et1ta1kr = cet1ta1Krr.GetFrameWrapper();
+                FrameWrapper[] robRootFrames = new FrameWrapper[measuredData.nNumPoints];
+                FrameWrapper[] tcpFrames = new FrameWrapper[measuredData.nNumPoints];
+                FrameWrapper measBase = new FrameWrapper();
+                CFrameWrapper cfMeasBase = new CFrameWrapper(0, 0, 0, 0, 0, 0);
+                measBase = cfMeasBase.GetFrameWrapper();
 
-                CFrameWrapper oald = new CFrameWrapper(measuredData.dOldData[0], measuredData.dOldData[1], measuredData.dOldData[2], measuredData.dOldData[3], measuredData.dOldData[4], measuredData.dOldData[5]);
-                FrameWrapper olda = oald.GetFrameWrapper();
+                CFrameWrapper cfOldTFLA3 = new CFrameWrapper(measuredData.dOldData[0], measuredData.dOldData[1], measuredData.dOldData[2], measuredData.dOldData[3], measuredData.dOldData[4], measuredData.dOldData[5]);
+                FrameWrapper frTFLA3 = cfOldTFLA3.GetFrameWrapper();
 
                 for (int i = 0; i < 3; i++)
                 {
-                    rD[i] = measuredData.frRobRootC[i].GetFrameWrapper();
-                    mC[i] = measuredData.frMeasured[i].GetFrameWrapper();
+                    robRootFrames[i] = measuredData.frRobRootC[i].GetFrameWrapper();
+                    tcpFrames[i] = measuredData.frMeasured[i].GetFrameWrapper();
                 }
                                 
-                measuredData.dErrorAngle = cf.CalcNewTFLA3(rD, mC, et1ta1kr,
+                measuredData.dErrorAngle = gf.CalcNewTFLA3(robRootFrames, tcpFrames, measBase,
                     measuredData.frToolData, measuredData.frERSYSROOT, measuredData.frET1_TA1KR,
-                    olda, measuredData.frAdjustment);
+                    frTFLA3, measuredData.frAdjustment);
 
                 // A fit angle above BaseMinAngle rejects the result and logs it under the
                 // linear-track error key.
@@ -362,14 +362,14 @@ namespace BelneVel.Measurement.Methods.MethodLinearTrack.States
                 measuredData.dNewET1_TA1KR[4] = measuredData.dOldET1_TA1KR[4];
                 measuredData.dNewET1_TA1KR[5] = measuredData.dOldET1_TA1KR[5];
 
-                // The new data is read back from olda after CalcNewTFLA3, and each value is
+                // The new data is read back from frTFLA3 after CalcNewTFLA3, and each value is
                 // narrowed to float.
-                measuredData.dNewData[0] = (float)olda.GetX();
-                measuredData.dNewData[1] = (float)olda.GetY();
-                measuredData.dNewData[2] = (float)olda.GetZ();
-                measuredData.dNewData[3] = (float)olda.GetA();
-                measuredData.dNewData[4] = (float)olda.GetB();
-                measuredData.dNewData[5] = (float)olda.GetC();
+                measuredData.dNewData[0] = (float)frTFLA3.GetX();
+                measuredData.dNewData[1] = (float)frTFLA3.GetY();
+                measuredData.dNewData[2] = (float)frTFLA3.GetZ();
+                measuredData.dNewData[3] = (float)frTFLA3.GetA();
+                measuredData.dNewData[4] = (float)frTFLA3.GetB();
+                measuredData.dNewData[5] = (float)frTFLA3.GetC();
 
 
                 if (measuredData.IsNAN())

@@ -177,21 +177,21 @@ namespace BelneVel.Measurement.Methods.MethodSetCurrentTool.States
             measuredData.nToolNum     = SetCurrentToolPage.ToolIndex;
             // A negative $ACT_TOOL is stored as 0, so the previous tool name is always looked up
             // with an index of 0 or more.
-            int nIntTest = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
-            if (nIntTest < 0)
+            int nActNum = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
+            if (nActNum < 0)
                 measuredData.nOldToolNum = 0;
             else
-                measuredData.nOldToolNum = nIntTest;
+                measuredData.nOldToolNum = nActNum;
             measuredData.strToolName      = SetCurrentToolPage.ToolName;
             measuredData.strOldToolName = SetCurrentToolPage.GetToolName(measuredData.nOldToolNum);
 
             measuredData.nBaseNum     = SetCurrentToolPage.BaseIndex;
             // A negative $ACT_BASE is handled the same way and stored as 0.
-            nIntTest = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
-            if (nIntTest < 0)
+            nActNum = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
+            if (nActNum < 0)
                 measuredData.nOldBaseNum = 0;
             else
-                measuredData.nOldBaseNum = nIntTest;
+                measuredData.nOldBaseNum = nActNum;
             measuredData.strBaseName      = SetCurrentToolPage.BaseName;
             measuredData.strOldBaseName = SetCurrentToolPage.GetBaseName(measuredData.nOldBaseNum);
 

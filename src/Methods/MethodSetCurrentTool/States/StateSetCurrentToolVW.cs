@@ -76,11 +76,11 @@ namespace BelneVel.Measurement.Methods.MethodSetCurrentTool.States
             else
                 measuredData.nToolNum = SetCurrentToolPage.ToolIndex;            
 
-            int nIntTest = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
-            if (nIntTest < 0)
+            int nActNum = Measurement.Robot.KRLVariables["$ACT_TOOL"].ConvertToInt32(true);
+            if (nActNum < 0)
                 measuredData.nOldToolNum = 0;
             else
-                measuredData.nOldToolNum = nIntTest;
+                measuredData.nOldToolNum = nActNum;
             measuredData.strToolName = SetCurrentToolPage.GetToolName(measuredData.nToolNum);            
             measuredData.strOldToolName = SetCurrentToolPage.GetToolName(measuredData.nOldToolNum);
 
@@ -91,11 +91,11 @@ namespace BelneVel.Measurement.Methods.MethodSetCurrentTool.States
             else
                 measuredData.nBaseNum = SetCurrentToolPage.ToolIndex;
             
-            nIntTest = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
-            if (nIntTest < 0)
+            nActNum = Measurement.Robot.KRLVariables["$ACT_BASE"].ConvertToInt32(true);
+            if (nActNum < 0)
                 measuredData.nOldBaseNum = 0;
             else
-                measuredData.nOldBaseNum = nIntTest;
+                measuredData.nOldBaseNum = nActNum;
             measuredData.strBaseName = SetCurrentToolPage.GetBaseName(measuredData.nBaseNum);            
             measuredData.strOldBaseName = SetCurrentToolPage.GetBaseName(measuredData.nOldBaseNum);
 

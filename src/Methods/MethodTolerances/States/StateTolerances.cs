@@ -87,7 +87,7 @@ namespace BelneVel.Measurement.Methods.MethodTolerances.States
         Page = TolerancesPage;
         TolerancesPage.Location = new Point(0, 16); // (0, 16)
         TolerancesPage.Size = new Size(238, 326);
-        ((Control)measCtrl).Controls.AddRange(new Control[] { TolerancesPage });
+        measCtrl.Controls.AddRange(new Control[] { TolerancesPage });
       }
       else
         TolerancesPage.Visible = true;
@@ -190,10 +190,10 @@ namespace BelneVel.Measurement.Methods.MethodTolerances.States
       {
         // These defaults go only into the page fields. Nothing is stored until the page is
         // confirmed through Return.
-        TolerancesPage.MaxError = 5d;
-        TolerancesPage.ToolMinDist = 8d;
-        TolerancesPage.BaseMinDist = 50d;
-        TolerancesPage.BaseMinAngle = 2.5;
+        TolerancesPage.MaxError = ToleranceData.MaxErrorDefault;
+        TolerancesPage.ToolMinDist = ToleranceData.ToolMinDistDefault;
+        TolerancesPage.BaseMinDist = ToleranceData.BaseMinDistDefault;
+        TolerancesPage.BaseMinAngle = ToleranceData.BaseMinAngleDefault;
       }
       catch (System.Exception e)
       {
